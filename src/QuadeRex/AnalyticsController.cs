@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Firebase;
 using Firebase.Analytics;
-using QuickEngine.Extensions;
 using UnityEngine;
 
 namespace QuadeRex

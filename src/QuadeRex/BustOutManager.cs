@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using QuickEngine.Extensions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using TorsaRo;
@@ -47,7 +46,7 @@ namespace QuadeRex
             if (bustCount < 1)
             {
                 BalanceManager.ModifyBalance(NoSpinAward);
-                BalanceWidget.GetActiveBalanceWidget().OnPlayerAwardedChips(NoSpinAward, source);
+                BalanceWidget.GetActiveBalanceWidget().OnPlayerAwardedChips(NoSpinAward, source, null);
 
                 // Event complete
                 OnBustOutComplete();

@@ -72,7 +72,7 @@ namespace QuadeRex
             // The balance is changed before the chip animation and the analytics event, so both
             // reflect the awarded amount.
             BalanceManager.ModifyBalance(WinAmount);
-            BalanceWidget.GetActiveBalanceWidget().OnPlayerAwardedChips(WinAmount, transform);
+            BalanceWidget.GetActiveBalanceWidget().OnPlayerAwardedChips(WinAmount, transform, null);
 
 
             AnalyticsController.instance.LogEventWithCustomMetrics(

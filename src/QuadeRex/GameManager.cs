@@ -72,6 +72,8 @@ namespace QuadeRex
 
     public void PauseGame(bool pause)
     {
+      if (allowTimeOverride)
+        Time.timeScale = pause ? 0f : 1f;
     }
 
     /// <summary>

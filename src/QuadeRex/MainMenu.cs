@@ -1,12 +1,10 @@
 using TMPro;
-using QuickEngine.Extensions;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 using DoozyUI;
-using GameSettings;
 using Firebase.Analytics;
 using Singleton = QuickEngine.Common.Singleton<DoozyUI.SceneLoader>;
 

@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using DoozyUI;
-using QuickEngine.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
-using OBRETIX.Debug;
 
 namespace QuadeRex
 {

@@ -376,9 +376,11 @@ public class PlayerManager : GenericSingleton<PlayerManager>
         case PREFS_WINS_KEY:
           return TotalWins;
         case PREFS_FIRSTTIME:
-          // These two read prefs rather than the fields; first-time defaults to 1 and is never
-          // written locally, and the tutorial flag falls to the default branch and returns 0.
+          // These read prefs rather than the fields; first-time defaults to 1 and is never
+          // written locally.
           return PlayerPrefsManager.GetInt(PlayerManager.PREFS_FIRSTTIME, 1);
+        case PREFS_TUTPASS:
+          return PlayerPrefsManager.GetInt(PlayerManager.PREFS_TUTPASS, 0);
         case PREFS_ACCEPTTERMS:
           return PlayerPrefsManager.GetInt(PlayerManager.PREFS_ACCEPTTERMS, 0);
         default:

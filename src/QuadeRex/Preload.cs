@@ -13,6 +13,13 @@ namespace QuadeRex {
 
         GameConstantsController _GameConstantsController;
 
+        IEnumerator Start() {
+            yield return StartCoroutine(Initialize());
+            yield return StartCoroutine(PreloadInfoLoader());
+            yield return StartCoroutine(PreloadCallback());
+            DoozyUI.SceneLoader.Instance.LoadSceneAsync((int)GameScenes.MainMenu);
+        }
+
         /// <summary>
         /// Points the bundle manager at StreamingAssets and waits for its manifest only when an
         /// init operation is returned.

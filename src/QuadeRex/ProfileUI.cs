@@ -1,5 +1,4 @@
 using TMPro;
-using QuickEngine.Extensions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

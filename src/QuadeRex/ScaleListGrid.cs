@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using OBRETIX.Debug;
 
 namespace QuadeRex
 {

@@ -3,7 +3,6 @@ using DG.Tweening;
 using UnityEngine.UI;
 using TMPro;
 using QuadeRex;
-using Hellmade.Sound;
 
 namespace QuadeRex
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DoozyUI;
 using QuickEngine.Common;
-using QuickEngine.Extensions;
 using UnityEngine.SceneManagement;
 using TMPro;
 

@@ -1,6 +1,5 @@
 using System;
 using QuadeRex;
-using SimpleJSON;
 using UnityEngine;
 
 namespace QuadeRex

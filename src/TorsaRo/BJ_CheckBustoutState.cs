@@ -63,7 +63,7 @@ namespace TorsaRo
             int totalBet = 0;
             for (int i = 0; i < _controller.GameData.seats.Length; i++)
             {
-                totalBet += _controller.GameData.seats[i].GetTotalBet();
+                totalBet += _controller.GameData.seats[i].TotalBet;
             }
             // Chips still on the table count toward the balance, so a player whose bets cover the
             // minimum is not busted. Example: balance 5 with 10 bet gives 15, which is not busted

@@ -34,8 +34,8 @@ namespace TorsaRo
             int totalBet = 0;
             for (int i = 0; i < _controller.GameData.seats.Length; i++)
             {
-                totalBet += _controller.GameData.seats[i].GetTotalBet();
-                if (_controller.GameData.seats[i].GetTotalBet() > 0)
+                totalBet += _controller.GameData.seats[i].TotalBet;
+                if (_controller.GameData.seats[i].TotalBet > 0)
                     return;
             }
             // Reached only with totalBet at 0, so the ad depends on a balance of zero or less.

@@ -154,8 +154,8 @@ namespace TorsaRo
             playerSeats[CurrSeatIndex].UnlockSeat();
             for (int i = 0; i < playerSeats.Length; ++i)
             {
-                playerSeats[i].UpdatePositionForBetArea(0, 0);
-                playerSeats[i].UpdatePositionForBetArea(1, 0);
+                playerSeats[i].UpdatePositionForBetArea(0, 0, false);
+                playerSeats[i].UpdatePositionForBetArea(1, 0, false);
                 // Move any bet left in the second bet area back to the first
                 
                 var totalBet = playerSeats[i].GetTotalBet(1);
@@ -184,7 +184,7 @@ namespace TorsaRo
                     }
                     else
                     {
-                        playerSeats[i].UpdateRebetOptions();
+                        playerSeats[i].UpdateRebetOptions(false);
                     }
                 }
 
@@ -640,7 +640,7 @@ namespace TorsaRo
                         playerSeats[i].isResolved = true;
                     }
                     playerSeats[i].InitRebetOptions();
-                    playerSeats[i].UpdateRebetOptions();
+                    playerSeats[i].UpdateRebetOptions(false);
                     playerSeats[i].UpdateRebetState(false);
                 }
 
@@ -668,7 +668,7 @@ namespace TorsaRo
         {
             playerSeats[CurrSeatIndex].PlayerHand.AddCard(
                         cardShoe.DealTopCard(cardShoe.transform.position,
-                                Vector3.zero + new Vector3(playerSeats[CurrSeatIndex].PlayerHand._cards.Length * CARDSXDELTA, 0), 0, playerSeats[CurrSeatIndex].PlayerHand.transform, revealed: true)
+                                Vector3.zero + new Vector3(playerSeats[CurrSeatIndex].PlayerHand._cards.Length * CARDSXDELTA, 0), 0, playerSeats[CurrSeatIndex].PlayerHand.transform, isFlippedOnDeal: true)
                     );
 
             DelayedCall(onHitFinish, 0.6666667f);
@@ -1443,7 +1443,7 @@ namespace TorsaRo
         public void InitiateHitDealer(Action onHitFinish)
         {
             dealerSeat.PlayerHand.AddCard(cardShoe.DealTopCard(cardShoe.transform.position,
-                                    Vector3.zero + new Vector3(dealerSeat.PlayerHand._cards.Length * CARDSXDELTA, 0), 0, dealerSeat.PlayerHand.transform, revealed: true)
+                                    Vector3.zero + new Vector3(dealerSeat.PlayerHand._cards.Length * CARDSXDELTA, 0), 0, dealerSeat.PlayerHand.transform, isFlippedOnDeal: true)
                 );
             DelayedCall(onHitFinish, 0.5f);
             
@@ -1501,7 +1501,7 @@ namespace TorsaRo
         }
         public void OnInputEvent_Insurance(bool yes)
         {
-            BJGameStateController.ProcessInput(yes ? BJ_INPUT.INSURANCE_YES : BJ_INPUT.INSURANCE_NO);
+            BJGameStateController.ProcessInput(yes ? BJ_INPUT.ACCEPT_INSURANCE : BJ_INPUT.REJECT_INSURANCE);
         }
         public void OnInputEvent_Double()
         {

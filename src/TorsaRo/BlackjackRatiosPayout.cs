@@ -1,5 +1,4 @@
 using UnityEngine;
-using Base_Core;
 
 namespace TorsaRo
 {

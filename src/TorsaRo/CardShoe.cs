@@ -204,6 +204,7 @@ namespace TorsaRo {
             
             CardData nextCard = _shoe.DealTopCard();
             if (nextCard != null) {
+                nextCard.isVisible = isFlippedOnDeal;
 
                 GameObject nextObj;
                 // If the pool has no free object the card is already gone from the shoe and is
@@ -211,7 +212,7 @@ namespace TorsaRo {
                 if (cardPool.TryGetNextObject(startPos, myTransform.localRotation, out nextObj)) {
                     
                     var cardObj = nextObj.GetComponent<PlayingCard>();
-                    cardObj.SetupCard(nextCard);
+                    cardObj.SetupCard(nextCard, false);
 
 					// A null seatTransform leaves the card at the scene root.
 					cardObj.myTransform.SetParent(seatTransform);

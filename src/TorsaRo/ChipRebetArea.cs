@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using Base_Core;
 using QuadeRex;
 using DoozyUI;
 

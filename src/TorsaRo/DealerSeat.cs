@@ -2,8 +2,6 @@ using UnityEngine;
 using QuadeRex;
 using TMPro;
 using System;
-using Base_Core;
-using Base_BET;
 
 namespace TorsaRo
 {

@@ -225,6 +225,7 @@ namespace TorsaRo {
             // Zero-length tween as a timer, so the flip and callback fire once the slide returns.
             refCard.myTransform.DOScale(Vector3.one, 0f).SetDelay(0.5f + adddelay).SetAutoKill(true).OnComplete(()=>{
                 refCard.FlipCard(false);
+                _handData.UpdateValues(true);
                 onCompleteAction?.Invoke();
 			}).SetUpdate(UpdateType.Late);
         }

@@ -164,6 +164,7 @@ namespace TorsaRo
             // The state flips after the sprites are swapped, so the branch above reads the state
             // from before the flip.
             isTurnedOver = !isTurnedOver;
+            myData.isVisible = isTurnedOver;
 
             if (!nosound)
             {
