@@ -204,6 +204,8 @@ namespace TorsaRo {
             
             CardData nextCard = _shoe.DealTopCard();
             if (nextCard != null) {
+                // The shoe holds one CardData per card for all its decks: each dealt card gets its own face.
+                nextCard = nextCard.Clone();
                 nextCard.isVisible = isFlippedOnDeal;
 
                 GameObject nextObj;
