@@ -1,8 +1,12 @@
 // Test helpers: each job test plays the game through the stand-in player in a process of its own
 // (a fresh start, as a person would), on a data folder of its own.
 using System;
-using System.Diagnostics;
+using System.Collections.Generic;
+using Process = System.Diagnostics.Process;
+using ProcessStartInfo = System.Diagnostics.ProcessStartInfo;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -39,5 +43,53 @@ namespace Tests
     {
         protected EngineTest() => EngineLoop.ResetAll();
         public void Dispose() => EngineLoop.ResetAll();
+    }
+
+    /// <summary>The game started in this process through the stand-in player, for jobs that only
+    /// an outside caller reaches (or whose state a test must read).</summary>
+    public sealed class Session : IDisposable
+    {
+        public readonly string Data = Play.NewData();
+        public readonly StringWriter Output = new StringWriter();
+        public readonly List<string> Logs = new List<string>();
+
+        public Session(Action<string> prepareData = null)
+        {
+            EngineLoop.ResetAll();
+            FreshStatics(typeof(QuadeRex.GameManager).Assembly);
+            prepareData?.Invoke(Data);
+            Player.Out = Output;
+            Debug.Logged += Log;
+            Player.Start(Data, 1);
+        }
+
+        void Log(string kind, string text) => Logs.Add(kind + ": " + text);
+
+        public string Command(params string[] commands)
+        {
+            int from = Output.GetStringBuilder().Length;
+            foreach (string c in commands) Player.Command(c);
+            return Output.ToString().Substring(from);
+        }
+
+        public void Dispose()
+        {
+            Player.Quit();
+            Debug.Logged -= Log;
+            Player.Out = Console.Out;
+            EngineLoop.ResetAll();
+        }
+
+        // A new process starts with fresh statics: clear the game's and run their initializers again.
+        static void FreshStatics(Assembly game)
+        {
+            foreach (Type t in game.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                if (t.TypeInitializer != null)
+                    unsafe { ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
+            }
+        }
     }
 }

@@ -37,20 +37,6 @@ namespace QuadeRex
             Instance = this;
         }
 
-        private void OnEnable()
-        {
-            BalanceManager.BalanceSet += OnBalanceChanged;
-            BalanceManager.SnapUpdateBalance += OnBalanceChanged;
-            BalanceManager.RollUpdateBalance += OnBalanceChanged;
-        }
-
-        private void OnDisable()
-        {
-            BalanceManager.BalanceSet -= OnBalanceChanged;
-            BalanceManager.SnapUpdateBalance -= OnBalanceChanged;
-            BalanceManager.RollUpdateBalance -= OnBalanceChanged;
-        }
-
         /// <summary>
         /// Readies Facebook; a session still signed in from an earlier start is synced again.
         /// </summary>
@@ -166,11 +152,6 @@ namespace QuadeRex
                 if (task.IsFaulted)
                     Debug.LogError("SocialProfileManager: writing " + field + " failed: " + task.Exception);
             });
-        }
-
-        private void OnBalanceChanged(int amount)
-        {
-            FirebaseDataStatisticsFieldUpdate(BALANCE_KEY, BalanceManager.CurrentBalance);
         }
 
         public void GetUserNameQuery(Action<string> callback)

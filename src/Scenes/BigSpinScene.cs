@@ -15,8 +15,8 @@ namespace Scenes
             var element = Kit.Element("DailyReturnUI", root, PreloadScene.UI, nameof(DailyReturnUI));
             Kit.Label("Title", element.transform, "You won!");
             var amount = Kit.Label("WinAmount", element.transform);
-            var collect = Kit.UIButton("Collect", element.transform, GameConstants.COLLECT);
-            var twice = Kit.UIButton("Double", element.transform, "Double it");
+            var collect = Kit.UIButton("CollectReward", element.transform, GameConstants.COLLECT);
+            var twice = Kit.UIButton("DoubleReward", element.transform, "Double it");
             var reward = element.gameObject.AddComponent<DailyReturnUI>()
                 .Set("TextWinAmount", amount).Set("ButtonCollect", collect).Set("ButtonDouble", twice);
             collect.OnClick.AddListener(reward.CollectReward);

@@ -1,6 +1,6 @@
-// Scene 3, "Gameplay": the blackjack table. BlackjackGameplay comes first, since the shoe, the
-// seats and the felt read its variant in their Awake; the rest follows in the order the table's
-// scripts look each other up.
+// Scene 3, "Gameplay": the blackjack table. BlackjackGameplay comes first, since the shoe and the
+// seats read its variant in their Awake; the rest follows in the order the table's scripts look
+// each other up (the AI card config before its helper, a seat's parts before the seat).
 using System.Collections.Generic;
 using DoozyUI;
 using QuadeRex;
@@ -43,13 +43,15 @@ namespace Scenes
             var containers = new List<AICardDisplay.AIInfoDisplayContainer>();
             for (int i = 0; i < 3; i++)
             {
+                // The display hides each seat's debug box (the boost chance) in its Awake.
                 var box = Kit.Ui("AIInfo " + SeatNames[i], aiDisplay.transform).At(400 - 400 * i, -100);
+                var debug = Kit.Ui("Debug", box);
                 containers.Add(new AICardDisplay.AIInfoDisplayContainer {
-                    thisGameobject = box.gameObject,
+                    thisGameobject = debug.gameObject,
                     TextStreak = Kit.Label("Streak", box),
                     TextLuck = Kit.Label("Luck", box),
-                    TextDebugChance = Kit.Label("Chance", box),
-                    TextDebugBoost = Kit.Label("Boost", box) });
+                    TextDebugBoost = Kit.Label("Boost", box),
+                    TextDebugChance = Kit.Label("Chance", debug) });
             }
             aiDisplay.Set("infoDisplayContainers", containers);
 
@@ -59,7 +61,7 @@ namespace Scenes
             var shuffle = Kit.Ui("Shuffle", shoe.transform);
             Kit.Label("Text", shuffle, "Shuffling");
             var shuffleAnimator = shuffle.gameObject.AddComponent<Animator>();
-            shuffleAnimator.Set("clip", Kit.Clip("Shuffle", 1.5f));
+            shuffleAnimator.runtimeAnimatorController = new RuntimeAnimatorController { name = "Shuffle", animationClips = new[] { Kit.Clip("Shuffle", 1.5f) } };
             shuffle.gameObject.SetActive(false);
             shoe.PlayingCardRef = CardPrefab();
             shoe.PlayingCardDealSFX = Kit.Audio("card deal");
@@ -92,22 +94,16 @@ namespace Scenes
             var chipsPanel = Kit.Element("ChipsPanel", root, "Gameplay", "BetChips");
             var chips = chipsPanel.gameObject.AddComponent<BetChipController>();
             var chipButtons = new ButtonDeal[ChipNames.Length];
-            System.Action[] presses = { chips.PressBet50, chips.PressBet250, chips.PressBet500, chips.PressBet1k, chips.PressBet5k,
+            UnityEngine.Events.UnityAction[] presses = { chips.PressBet50, chips.PressBet250, chips.PressBet500, chips.PressBet1k, chips.PressBet5k,
                 chips.PressBet10k, chips.PressBet50k, chips.PressBet100k, chips.PressBet500k, chips.PressBet1m };
             for (int i = 0; i < chipButtons.Length; i++)
             {
                 chipButtons[i] = DealButton("Chip" + ChipNames[i], chipsPanel.transform, ChipNames[i]);
-                var press = presses[i];
-                chipButtons[i].GetComponent<UIButton>().OnClick.AddListener(() => press());
+                chipButtons[i].GetComponent<UIButton>().OnClick.AddListener(presses[i]);
             }
             chips.Set("BetButtons", chipButtons);
 
-            deal.GetComponent<UIButton>().OnClick.AddListener(() =>
-            {
-                gameplay.OnInputEvent_Deal();
-                betPanel.Hide(false);
-                chipsPanel.Hide(false);
-            });
+            deal.GetComponent<UIButton>().Hides("Gameplay", "Bet", "BetChips").OnClick.AddListener(gameplay.OnInputEvent_Deal);
 
             var playPanel = Kit.Element("PlayPanel", root, "Gameplay", "Play");
             Kit.UIButton("Hit", playPanel.transform, "Hit").OnClick.AddListener(gameplay.OnInputEvent_Hit);
@@ -163,7 +159,9 @@ namespace Scenes
                 FeltWordsColor = new Color(0.9f, 0.8f, 0.4f),
                 FeltSymbolsColor = new Color(0.9f, 0.8f, 0.4f),
                 FeltBetColor = Color.white,
-                PlayerSeatColor = Color.white };
+                PlayerSeatColor = Color.white,
+                SeatFontTextMaterial = new Material("Seat font " + VariantNames[(int)variant]),
+                BetFontTextMaterial = new Material("Bet font " + VariantNames[(int)variant]) };
         }
 
         static void BuildFelt(RectTransform root, BlackjackRatiosPayout ratios)
@@ -369,14 +367,21 @@ namespace Scenes
                 .Set("SeatColorBlackjack", new Color(1f, 0.85f, 0.2f))
                 .Set("SeatColorPush", new Color(0.8f, 0.8f, 0.8f))
                 .Set("SideBetObj", sideArea)
-                .Set("SideBetBetActive", Kit.Image("SideBetPlaced", go.transform, "Side bet placed"))
-                .Set("SideBetActive", Kit.Image("SideBetActive", go.transform, "Side bet on"))
-                .Set("SideBetDisabled", Kit.Image("SideBetDisabled", go.transform, "Side bet off"))
-                .Set("SideBetDefault", Kit.Image("SideBetDefault", go.transform, "Side bet"))
+                .Set("SideBetBetActive", Hidden(Kit.Image("SideBetPlaced", go.transform, "Side bet placed")))
+                .Set("SideBetActive", Hidden(Kit.Image("SideBetActive", go.transform, "Side bet on")))
+                .Set("SideBetDisabled", Hidden(Kit.Image("SideBetDisabled", go.transform, "Side bet off")))
+                .Set("SideBetDefault", Hidden(Kit.Image("SideBetDefault", go.transform, "Side bet")))
                 .Set("PlayerHandSideBetFanfareRef", p.SideBetFanfare)
                 .Set("SideBetImageWhileFanfare", Kit.Sprite("Side bet win"))
                 .Set("SideBetActiveImage", Kit.Sprite("Side bet placed"));
             return seat;
+        }
+
+        // Side-bet marks start off; the seat turns them on at the Lucky Ladies table.
+        static GameObject Hidden(Component c)
+        {
+            c.gameObject.SetActive(false);
+            return c.gameObject;
         }
 
         // A button whose label ButtonDeal greys out while it can't be pressed.
@@ -399,11 +404,6 @@ namespace Scenes
             var grid = Kit.Ui("Grid", element.transform).gameObject.AddComponent<ScaleListGrid>();
             grid.ScaleSettings = new ScaleObject[0];
             var unlock = element.gameObject.AddComponent<UnlockUI>();
-            System.Action close = () =>
-            {
-                UnlockUI.HideUnlock();
-                VeilManager.HideVeilForced();
-            };
             var fanfares = new List<UnlockUI.UnlockFanfareBaseElements>();
             foreach (UnlockablesController.UNLOCKTYPES type in System.Enum.GetValues(typeof(UnlockablesController.UNLOCKTYPES)))
             {
@@ -413,19 +413,12 @@ namespace Scenes
                 var typeGrid = typeRoot.gameObject.AddComponent<ScaleListGrid>();
                 typeGrid.ScaleSettings = new ScaleObject[0];
                 bool seat = type == UnlockablesController.UNLOCKTYPES.leftseat || type == UnlockablesController.UNLOCKTYPES.rightseat;
-                Kit.UIButton(seat ? "Continue" : "PlayNow", typeRoot.transform, seat ? "Continue" : "Play Now").OnClick.AddListener(() =>
-                {
-                    close();
-                    if (!seat)
-                        unlock.SwitchTable();
-                });
+                var button = Kit.UIButton(seat ? "Continue" : "PlayNow", typeRoot.transform, seat ? "Continue" : "Play Now").Hides("UserInterfaces", nameof(UnlockUI), "BlackVeil");
+                if (!seat)
+                    button.OnClick.AddListener(unlock.SwitchTable);
                 fanfares.Add(new UnlockUI.UnlockFanfareBaseElements { UnlockElementRoot = typeRoot.gameObject, UnlockType = type, ScaleListGridParam = typeGrid });
             }
-            Kit.UIButton("Close", element.transform, "X").OnClick.AddListener(() =>
-            {
-                unlock.Close();
-                close();
-            });
+            Kit.UIButton("Close", element.transform, "X").Hides("UserInterfaces", nameof(UnlockUI), "BlackVeil").OnClick.AddListener(unlock.Close);
             unlock.Set("UnlockHeaderText", header).Set("UnlockHeaderShadow", shadow).Set("ScaleListGridRoot", grid).Set("fanfareUIElements", fanfares);
         }
 
@@ -435,11 +428,7 @@ namespace Scenes
             Kit.Label("Text", element.transform, "Log in with Facebook to keep your chips and wins safe");
             var login = Kit.UIButton("Login", element.transform, "Login");
             element.gameObject.AddComponent<SocialLoginUIDialog>().loginButton = login;
-            Kit.UIButton("Close", element.transform, "X").OnClick.AddListener(() =>
-            {
-                element.Hide(false);
-                VeilManager.HideVeilForced();
-            });
+            Kit.UIButton("Close", element.transform, "X").Hides("UserInterfaces", nameof(SocialLoginUIDialog), "BlackVeil");
         }
 
         static void BuildNextUnlock(RectTransform root)

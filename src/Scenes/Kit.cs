@@ -85,16 +85,7 @@ namespace Scenes
             return Button(name, parent, label, true, sprite).GetComponent<UIButton>();
         }
 
-        // The elements a DoozyUI button shows or hides on click, as set in its inspector.
-        public static UIButton Shows(this UIButton button, string category, params string[] names)
-        {
-            var data = button.navigationPointerData;
-            data.show = data.show ?? new List<NavigationPointer>();
-            foreach (string n in names)
-                data.show.Add(new NavigationPointer(category, n));
-            return button;
-        }
-
+        // The elements a DoozyUI button hides on click, as set in its inspector.
         public static UIButton Hides(this UIButton button, string category, params string[] names)
         {
             var data = button.navigationPointerData;

@@ -1,8 +1,11 @@
 // Scene 1, "MainMenu": the lobby with its five game mode buttons, the help gesture and the
 // tournaments controller. The HUD and dialogs come from scene 0.
+using System.Collections.Generic;
+using DoozyUI;
 using QuadeRex;
 using TorsaRo;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Scenes
 {
@@ -23,6 +26,35 @@ namespace Scenes
             menu.WelcomeGesture = Kit.Image("HelpGesture", root, "Swipe help hand");
 
             Kit.Add<TournamentController>("TournamentController", root);
+            MoreGames(root);
+        }
+
+        // The More Games list. It reads its config in Awake, so it is built in a scene loaded after
+        // Preload has set up the config manager.
+        public static void MoreGames(Transform parent)
+        {
+            var element = Kit.Element("MoreGamesUI", parent, PreloadScene.UI, nameof(MoreGamesUI));
+            Kit.Label("Title", element.transform, "More Games");
+            var scroll = Kit.Add<ScrollRect>("ScrollView", element.transform);
+            scroll.verticalScrollbar = Kit.Image("Scrollbar", scroll.transform).gameObject.AddComponent<Scrollbar>();
+            var content = Kit.Ui("Content", scroll.transform);
+
+            var button = Kit.Prefab("ButtonGame");
+            button.AddComponent<Image>().sprite = Kit.Sprite("Game icon frame");
+            button.AddComponent<Button>();
+            button.AddComponent<UIButton>();
+            button.AddComponent<ScaleListGrid>();
+            Kit.Label("Description", button.transform);
+            var loadingBg = Kit.Image("LoadingBackground", button.transform, "Icon loading background");
+            var more = button.AddComponent<MoreGamesButton>();
+            more.LoadingBackgroundImage = loadingBg.gameObject;
+            more.LoadingBackgroundLabel = Kit.Label("LoadingLabel", loadingBg.transform, "Loading...");
+
+            var ui = element.gameObject.AddComponent<MoreGamesUI>()
+                .Set("ButtonGameRef", button).Set("ScrollListContentRef", content.gameObject).Set("scrollRect", scroll)
+                .Set("ConfigGP", Kit.Text("MoreGamesGP"));
+            ui.fallbackTextures = new List<Texture2D> { Kit.Texture("solitaire"), Kit.Texture("videopoker") };
+            PreloadScene.CloseButton(element).OnClick.AddListener(ui.OnButtonClick_Close);
         }
 
         static MainMenu.MainMenuButton Mode(MainMenu menu, string name, string title, int id, int minBet)

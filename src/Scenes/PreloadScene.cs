@@ -1,7 +1,9 @@
 // Scene 0, "Preload": the objects that live for the whole session. GameManager comes first, since
 // its Awake spawns the player, analytics, ad and music managers that the rest reads in Awake; the
-// system screens sit under UserInterfaceController. Both roots are kept by the game's own
-// DontDestroyOnLoad calls, so everything under them persists; Preload itself is left behind.
+// config manager, unlockables, DoozyUI's UIManager and SceneLoader and the bust-out manager sit
+// under it. The HUD, veil, query blocker and dialogs sit under UserInterfaceController. Both roots
+// are kept by the game's own DontDestroyOnLoad calls, so all under them persists; Preload is left
+// behind. More Games reads its config in Awake, so it lives in the lobby (MainMenuScene).
 using System.Collections.Generic;
 using DoozyUI;
 using QuadeRex;
@@ -83,7 +85,7 @@ namespace Scenes
         static void BuildUserInterface()
         {
             var root = Kit.Ui("UserInterfaceController");
-            root.gameObject.AddComponent<UserInterfaceController>();
+            var controller = root.gameObject.AddComponent<UserInterfaceController>();
 
             var hud = BuildHud(root);
 
@@ -98,13 +100,18 @@ namespace Scenes
             CloseButton(howTo);
 
             BuildSettings(root);
-            BuildMoreGames(root);
 
-            var welcome = Kit.Element("WelcomeUI", root, UI, nameof(WelcomeUI));
+            // The welcome dialog is the controller's prefab, spawned in its Awake: its Start (the
+            // terms, welcome or bust-out check) then comes after the player's balance is loaded.
+            var welcome = Kit.Prefab("WelcomeUI").AddComponent<UIElement>();
+            welcome.elementCategory = UI;
+            welcome.elementName = nameof(WelcomeUI);
+            welcome.startHidden = true;
             Kit.Label("Title", welcome.transform, "Welcome to Blackjack!");
             var welcomeUI = welcome.gameObject.AddComponent<WelcomeUI>();
             welcomeUI.TextChipAmtObj = Kit.Label("ChipAmount", welcome.transform, GameConstants.COINSPRITE);
-            Kit.UIButton("Collect", welcome.transform, "Collect").Hides(UI, nameof(WelcomeUI), "BlackVeil").OnClick.AddListener(welcomeUI.AwardFreeChips);
+            Kit.UIButton("Collect", welcome.transform, "Collect").Hides(UI, nameof(WelcomeUI), "BlackVeil").OnClick.AddPersistentListener(welcomeUI.AwardFreeChips);
+            controller.Set("WelcomeUIRef", welcome.gameObject);
 
             var confirm = Kit.Element("ConfirmUI", root, UI, nameof(ConfirmUI));
             var confirmUI = confirm.gameObject.AddComponent<ConfirmUI>();
@@ -173,7 +180,7 @@ namespace Scenes
             Kit.UIButton("MoreGames", drop.transform, "More Games").OnClick.AddListener(hud.ShowMoreGames);
             Kit.UIButton("Profile", drop.transform, "Profile").OnClick.AddListener(hud.ShowProfile);
             Kit.UIButton("BackToLobby", drop.transform, "Back to Lobby").OnClick.AddListener(hud.ShowBackToLobby);
-            Kit.UIButton("Close", drop.transform, "Close").OnClick.AddListener(hud.HideDropMenu);
+            Kit.UIButton("CloseMenu", drop.transform, "Close").OnClick.AddListener(hud.HideDropMenu);
             return hud;
         }
 
@@ -192,37 +199,11 @@ namespace Scenes
             CloseButton(element).OnClick.AddListener(settings.OnButtonClick_Close);
         }
 
-        static void BuildMoreGames(Transform parent)
-        {
-            var element = Kit.Element("MoreGamesUI", parent, UI, nameof(MoreGamesUI));
-            Kit.Label("Title", element.transform, "More Games");
-            var scroll = Kit.Add<ScrollRect>("ScrollView", element.transform);
-            scroll.verticalScrollbar = Kit.Image("Scrollbar", scroll.transform).gameObject.AddComponent<Scrollbar>();
-            var content = Kit.Ui("Content", scroll.transform);
-
-            var button = Kit.Prefab("ButtonGame");
-            button.AddComponent<Image>().sprite = Kit.Sprite("Game icon frame");
-            button.AddComponent<Button>();
-            button.AddComponent<UIButton>();
-            button.AddComponent<ScaleListGrid>();
-            Kit.Label("Description", button.transform);
-            var loadingBg = Kit.Image("LoadingBackground", button.transform, "Icon loading background");
-            var more = button.AddComponent<MoreGamesButton>();
-            more.LoadingBackgroundImage = loadingBg.gameObject;
-            more.LoadingBackgroundLabel = Kit.Label("LoadingLabel", loadingBg.transform, "Loading...");
-
-            var ui = element.gameObject.AddComponent<MoreGamesUI>()
-                .Set("ButtonGameRef", button).Set("ScrollListContentRef", content.gameObject).Set("scrollRect", scroll)
-                .Set("ConfigGP", Kit.Text("MoreGamesGP"));
-            ui.fallbackTextures = new List<Texture2D> { Kit.Texture("solitaire"), Kit.Texture("videopoker") };
-            CloseButton(element).OnClick.AddListener(ui.OnButtonClick_Close);
-        }
-
         static void BuildProfile(Transform parent, SocialLoginUI login)
         {
             var element = Kit.Element("ProfileUI", parent, UI, nameof(ProfileUI));
             Kit.Label("Title", element.transform, "Profile");
-            var buttonLogin = Kit.UIButton("Login", element.transform, "Login with Facebook");
+            var buttonLogin = Kit.UIButton("ProfileLogin", element.transform, "Login with Facebook");
             var defaultPicture = Kit.Ui("DefaultPicture", element.transform).gameObject.AddComponent<RawImage>();
             defaultPicture.texture = Kit.Texture("Guest avatar");
             buttonLogin.OnClick.AddListener(login.Login);
@@ -264,18 +245,18 @@ namespace Scenes
         {
             var element = Kit.Element("BustOutUI", parent, UI, nameof(BustOutUI));
             Kit.Label("Title", element.transform, GameConstants.BUSTOUT);
-            var free = Kit.Ui("FreeChips", element.transform);
+            var free = Kit.Ui("FreeChipsDialog", element.transform);
             var amount = Kit.Label("ChipAmount", free, GameConstants.COINSPRITE);
-            var spin = Kit.Ui("SpinForChips", element.transform);
+            var spin = Kit.Ui("SpinDialog", element.transform);
             Kit.Label("Text", spin, GameConstants.WINFREECHIPS);
             var ui = element.gameObject.AddComponent<BustOutUI>()
                 .Set("BustOutDialogFreeChips", free.gameObject).Set("BustDialogSpinForChips", spin.gameObject).Set("TextChipAmt", amount);
-            Kit.UIButton("Collect", free, GameConstants.COLLECT).Hides(UI, nameof(BustOutUI), "BlackVeil").OnClick.AddListener(ui.AwardFreeChips);
-            Kit.UIButton("Spin", spin, GameConstants.FREECHIPS).Hides(UI, nameof(BustOutUI), "BlackVeil").OnClick.AddListener(ui.AwardFreeChips);
+            Kit.UIButton("CollectFreeChips", free, GameConstants.COLLECT).Hides(UI, nameof(BustOutUI), "BlackVeil").OnClick.AddListener(ui.AwardFreeChips);
+            Kit.UIButton("SpinForChips", spin, GameConstants.FREECHIPS).Hides(UI, nameof(BustOutUI), "BlackVeil").OnClick.AddListener(ui.AwardFreeChips);
         }
 
         // A dialog's close button: hides the dialog and the veil, as set in its inspector.
-        static UIButton CloseButton(UIElement element)
+        public static UIButton CloseButton(UIElement element)
         {
             return Kit.UIButton("Close", element.transform, "Close").Hides(UI, element.elementName, "BlackVeil");
         }

@@ -50,7 +50,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in Engine.all.ToList()) if (!go.destroyed && go.transform.parent == null) Engine.DestroyNow(go);
             });
-            Engine.all.Clear(); Engine.routines.Clear(); Engine.invokes.Clear(); Engine.destroys.Clear();
+            Engine.all.Clear(); Engine.startQueue.Clear(); Engine.routines.Clear(); Engine.invokes.Clear(); Engine.destroys.Clear();
             while (Engine.posted.TryDequeue(out _)) { }
             Engine.scheduler.Clear();
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0; Time.frameCount = 0; Time.timeScale = 1;
@@ -67,6 +67,7 @@ namespace UnityEngine
         internal static int mainThread = Thread.CurrentThread.ManagedThreadId;
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         internal static readonly List<(Object obj, float time)> destroys = new List<(Object, float)>();
         internal static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
@@ -116,7 +117,7 @@ namespace UnityEngine
         internal static void AwakenComponent(Component c)
         {
             if (!(c is MonoBehaviour mb) || Quiet(c.gameObject) || mb.destroyed) return;
-            if (!mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
+            if (!mb.awoken) { mb.awoken = true; startQueue.Add(mb); Send(mb, "Awake"); }
             if (mb.enabled && !mb.enabledCalled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.enabledCalled = true; Send(mb, "OnEnable"); }
         }
 
@@ -210,9 +211,12 @@ namespace UnityEngine
             scheduler.RunPending();
             SceneManagement.SceneManager.ProcessPending();
 
-            foreach (MonoBehaviour mb in Behaviours().ToList())
-                if (!mb.started && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed)
+            // Start in the order the scripts woke, before their first Update.
+            foreach (MonoBehaviour mb in startQueue.ToList())
+                if (mb.destroyed) startQueue.Remove(mb);
+                else if (mb.isActiveAndEnabled)
                 {
+                    startQueue.Remove(mb);
                     mb.started = true;
                     if (Send(mb, "Start") is IEnumerator e) StartRoutine(mb, e, null);
                 }
