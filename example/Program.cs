@@ -62,10 +62,16 @@ public static class Player
         return true;
     }
 
-    /// <summary>Ends the session as Unity's player does on quit: scripts told, prefs saved.</summary>
+    /// <summary>Ends the session as Unity's player does on quit: scripts told, objects destroyed,
+    /// prefs saved.</summary>
     public static void Quit()
     {
         EngineLoop.Broadcast("OnApplicationQuit");
+        EngineLoop.Call(() =>
+        {
+            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+                UnityEngine.Object.DestroyImmediate(root.gameObject);
+        });
         PlayerPrefs.Save();
     }
 

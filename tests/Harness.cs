@@ -17,6 +17,17 @@ namespace Tests
     {
         public static string NewData() => Directory.CreateTempSubdirectory("bj-test-").FullName;
 
+        /// <summary>A data folder of a player past the first run: terms accepted, welcome chips
+        /// collected, tutorial passed (each can be overridden), with the given balance.</summary>
+        public static string Returning(int balance, params (string key, int value)[] prefs)
+        {
+            string data = NewData();
+            var values = new Dictionary<string, int> { ["AcceptedTerms"] = 1, ["FirstTimeUser"] = 0, ["TutorialPassed"] = 1, ["Balance"] = balance };
+            foreach (var (key, value) in prefs) values[key] = value;
+            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), Newtonsoft.Json.JsonConvert.SerializeObject(values));
+            return data;
+        }
+
         /// <summary>Starts the player on the data folder, types the commands, returns what it printed.</summary>
         public static string Run(string data, params string[] commands)
         {

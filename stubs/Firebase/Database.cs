@@ -1,7 +1,7 @@
 // Stand-in for Firebase Realtime Database (Firebase.Database): the JSON tree is kept in
 // database.json under Application.persistentDataPath, read and written on every operation.
-// Operations run one after another off the main thread, so their tasks complete later, in order,
-// as the SDK's do; snapshots give Value as the SDK does (objects as Dictionary<string, object>,
+// Operations run in order as they are made; their tasks complete later, at the next frame, as
+// the SDK's do; snapshots give Value as the SDK does (objects as Dictionary<string, object>,
 // arrays as List<object>, numbers as long or double, strings, bools).
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,6 @@ namespace Firebase.Database
 
         static FirebaseDatabase _default;
         static readonly object Gate = new object();
-        static Task _tail = Task.CompletedTask;
 
         public static FirebaseDatabase DefaultInstance
         {
@@ -40,11 +39,7 @@ namespace Firebase.Database
         static Task<T> Enqueue<T>(Func<T> work)
         {
             lock (Gate)
-            {
-                Task<T> task = _tail.ContinueWith(_ => work(), TaskScheduler.Default);
-                _tail = task;
-                return task;
-            }
+                return EngineLoop.Answer(work);
         }
 
         static string FilePath()

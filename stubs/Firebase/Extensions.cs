@@ -23,7 +23,7 @@ namespace Firebase.Extensions
                     done.SetException(e);
                     throw;
                 }
-            }), TaskScheduler.Default);
+            }), System.Threading.CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
             return done.Task;
         }
     }

@@ -34,7 +34,7 @@ namespace Firebase.Functions
 
         public Task<HttpsCallableResult> CallAsync(object data)
         {
-            return Task.Run(() =>
+            return UnityEngine.EngineLoop.Answer(() =>
             {
                 switch (_name)
                 {

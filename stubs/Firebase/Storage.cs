@@ -1,6 +1,6 @@
 // Stand-in for Firebase Storage (Firebase.Storage): the bucket is the folder "storage" under
 // Application.persistentDataPath. Uploads are written there, and a stored file's download URL is
-// its file:// URL; tasks complete off the main thread, as the SDK's do.
+// its file:// URL; tasks complete later, at the next frame, as the SDK's do.
 using System;
 using System.IO;
 using System.Linq;
@@ -56,7 +56,7 @@ namespace Firebase.Storage
         public Task<Uri> GetDownloadUrlAsync()
         {
             string file = LocalFile();
-            return Task.Run(() =>
+            return EngineLoop.Answer(() =>
             {
                 if (_path.Length == 0 || !File.Exists(file))
                     throw new StorageException(StorageException.ErrorObjectNotFound, "Object '" + _path + "' does not exist.");
@@ -67,7 +67,7 @@ namespace Firebase.Storage
         public Task<StorageMetadata> PutBytesAsync(byte[] bytes)
         {
             string file = LocalFile();
-            return Task.Run(() =>
+            return EngineLoop.Answer(() =>
             {
                 if (_path.Length == 0)
                     throw new StorageException(StorageException.ErrorUnknown, "Cannot upload to the root of the bucket.");

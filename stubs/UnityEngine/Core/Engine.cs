@@ -30,6 +30,20 @@ namespace UnityEngine
             for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Step();
         }
 
+        /// <summary>An outside service's answer (stand-ins): the work is done now and the task
+        /// completes on the main loop at the next frame, faulted if the work threw.</summary>
+        public static Task<T> Answer<T>(Func<T> work)
+        {
+            var answer = new TaskCompletionSource<T>();
+            try
+            {
+                T result = work();
+                Post(() => answer.SetResult(result));
+            }
+            catch (Exception e) { Post(() => answer.SetException(e)); }
+            return answer.Task;
+        }
+
         /// <summary>Runs host work (a click, a load) on the main loop now, as script code.</summary>
         public static void Call(Action work)
         {
@@ -48,7 +62,9 @@ namespace UnityEngine
         {
             Call(() =>
             {
-                foreach (GameObject go in Engine.all.ToList()) if (!go.destroyed && go.transform.parent == null) Engine.DestroyNow(go);
+                // Objects made while the others go (a singleton looked up again in OnDestroy) go too.
+                for (int pass = 0; pass < 4 && Engine.all.Any(go => !go.destroyed && go.transform.parent == null); pass++)
+                    foreach (GameObject go in Engine.all.ToList()) if (!go.destroyed && go.transform.parent == null) Engine.DestroyNow(go);
             });
             Engine.all.Clear(); Engine.startQueue.Clear(); Engine.routines.Clear(); Engine.invokes.Clear(); Engine.destroys.Clear();
             while (Engine.posted.TryDequeue(out _)) { }
