@@ -373,10 +373,7 @@ namespace TorsaRo
         {
             for (int i = 0; i < playerSeats.Length; ++i)
             {
-                // ClearBet works on CurrSeatIndex, so the loop moves the current seat along. It
-                // finishes on the last seat, not on the seat that was current before.
-                CurrSeatIndex = i;
-                ClearBet();
+                ClearBet(i);
             }
         }
         public void PlaceAllInBet()
@@ -1792,7 +1789,7 @@ namespace TorsaRo
         }
         protected bool CheckForDealerBJ()
         {
-            return dealerSeat.PlayerHand._handData.IsBlackjack();
+            return dealerSeat.PlayerHand._handData.isDealerBlackjack();
         }
         protected bool CheckForMatched20()
         {

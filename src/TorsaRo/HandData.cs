@@ -138,25 +138,14 @@ namespace TorsaRo
         }
 
         /// <summary>
-        /// True only with a visible ace, no total over 21, and a best total of 17. A+6 (7/17)
-        /// qualifies; A+6+10 (17/27) does not.
+        /// True only with a visible ace, a total of 7 and a best total of 17. A+6 and A+A+5 (7/17)
+        /// qualify; A+6+10 (17/27) does not.
         /// </summary>
         public bool IsSoft17()
         {
             if (IsCardInHand(Symbols.Sym_A))
             {
-                bool isBelow22 = true;
-
-                for (int i = 0; i < _values.Count; i++)
-                {
-                    if (_values[i] > HAND_21)
-                    {
-                        isBelow22 = false;
-                        break;
-                    }
-                }
-
-                return isBelow22 && GetBestValue() == 17;
+                return _values.Contains(7) && GetBestValue() == 17;
             }
 
             return false;

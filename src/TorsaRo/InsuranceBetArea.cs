@@ -63,6 +63,7 @@ namespace TorsaRo {
 
         public void ReturnBet () {
             if (TotalBet > 0) {
+                QuadeRex.PlayerManager.Instance.PlayerBalance += TotalBet;
                 BetChip[] chips = myTransform.GetComponentsInChildren<BetChip>();
                 for (int i = 0; i < chips.Length; i++) {
                     BetChip chip = chips[i];
