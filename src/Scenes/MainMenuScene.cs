@@ -22,6 +22,8 @@ namespace Scenes
                 .Set("buttonHighRoller", Mode(menu, "HighRoller", "High Roller", GameplayController.highroller_deck_id, menu.minBetHighRoller))
                 .Set("buttonBigSpin", Mode(menu, "BigSpin", "Big Spin", GameplayController.bigspin_id, menu.minBetBigSpin))
                 .Set("buttonLuckyLadies", Mode(menu, "LuckyLadies", "Lucky Ladies", GameplayController.luckyladies_deck_id, menu.minBetLuckyLadies));
+            // Six Deck has no unlock, so its padlock is off in the scene (MainMenu never sets it).
+            root.Find("SixDeck/Lock").gameObject.SetActive(false);
 
             menu.WelcomeGesture = Kit.Image("HelpGesture", root, "Swipe help hand");
 
@@ -29,8 +31,8 @@ namespace Scenes
             MoreGames(root);
         }
 
-        // The More Games list. It reads its config in Awake, so it is built in a scene loaded after
-        // Preload has set up the config manager.
+        // The More Games list. It reads its config in Awake, so it is built in each scene loaded
+        // after Preload has set up the config manager.
         public static void MoreGames(Transform parent)
         {
             var element = Kit.Element("MoreGamesUI", parent, PreloadScene.UI, nameof(MoreGamesUI));
