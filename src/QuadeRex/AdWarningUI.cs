@@ -36,10 +36,6 @@ namespace QuadeRex
             // Subscribes on each enable and unsubscribes on disable, so the handler is attached at
             // most once while enabled.
             AdManager.ShowAdBreak += ShowAdWarning;
-
-            // This listener is never removed, and re-enabling adds another copy; each in-animation
-            // finish starts the warning sequence again.
-            myUIElement.OnInAnimationsFinish.AddListener(RevealTextTest);
             WarningTextComp.text = WarningText;
         }
 

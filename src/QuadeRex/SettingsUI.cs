@@ -32,6 +32,7 @@ namespace QuadeRex
             base.Awake();
             RefreshMusicSetting();
             RefreshSoundSetting();
+            RefreshNotifsSetting();
         }
 
         protected void Start()

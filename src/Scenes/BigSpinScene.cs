@@ -21,6 +21,7 @@ namespace Scenes
                 .Set("TextWinAmount", amount).Set("ButtonCollect", collect).Set("ButtonDouble", twice);
             collect.OnClick.AddListener(reward.CollectReward);
             twice.OnClick.AddListener(reward.DoubleReward);
+            MainMenuScene.MoreGames(root);
         }
 
         // The prize wheel screen: the turning disc with its wedges, a pointer and the spin button.

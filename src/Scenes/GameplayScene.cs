@@ -133,6 +133,11 @@ namespace Scenes
             BuildUnlockUI(root);
             BuildUpsell(root);
             BuildNextUnlock(root);
+            MainMenuScene.MoreGames(root);
+
+            // The sponsor warning that leads into an interval ad.
+            var adWarning = Kit.Element("AdWarningUI", root, PreloadScene.UI, nameof(AdWarningUI));
+            adWarning.gameObject.AddComponent<AdWarningUI>().WarningTextComp = Kit.Label("WarningText", adWarning.transform);
         }
 
         static BlackjackVariantsData[] Variants()

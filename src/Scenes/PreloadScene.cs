@@ -3,7 +3,8 @@
 // config manager, unlockables, DoozyUI's UIManager and SceneLoader and the bust-out manager sit
 // under it. The HUD, veil, query blocker and dialogs sit under UserInterfaceController. Both roots
 // are kept by the game's own DontDestroyOnLoad calls, so all under them persists; Preload is left
-// behind. More Games reads its config in Awake, so it lives in the lobby (MainMenuScene).
+// behind. More Games reads its config in Awake, so each later scene builds its own
+// (MainMenuScene.MoreGames).
 using System.Collections.Generic;
 using DoozyUI;
 using QuadeRex;
