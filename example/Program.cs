@@ -139,6 +139,8 @@ public static class Player
         if (tmp != null) parts.Add($"\"{tmp.text}\"");
         var image = t.GetComponent<Image>();
         if (image != null && image.sprite != null) parts.Add($"<{image.sprite.name}>");
+        var picture = t.GetComponent<RawImage>();
+        if (picture != null && picture.texture != null) parts.Add($"<{picture.texture.name}>");
         var field = t.GetComponent<InputField>();
         if (field != null) parts.Add($"[input \"{field.text}\"]");
         var toggle = t.GetComponent<Toggle>();
