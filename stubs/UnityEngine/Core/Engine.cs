@@ -207,7 +207,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopRoutines(mb, r => true);
-                CancelInvokes(mb, null);
+                invokes.RemoveAll(i => i.owner == (object)mb);
                 if (mb.enabledCalled) { mb.enabledCalled = false; Send(mb, "OnDisable"); }
                 if (mb.awoken) Send(mb, "OnDestroy");
             }
@@ -234,7 +234,7 @@ namespace UnityEngine
                 {
                     startQueue.Remove(mb);
                     mb.started = true;
-                    if (Send(mb, "Start") is IEnumerator e) StartRoutine(mb, e, null);
+                    if (Send(mb, "Start") is IEnumerator e) StartRoutine(mb, e);
                 }
             foreach (MonoBehaviour mb in Behaviours().ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "Update");
@@ -243,11 +243,7 @@ namespace UnityEngine
                 if (!r.done && !r.endOfFrame && r.Ready()) Advance(r);
 
             foreach (InvokeEntry i in invokes.ToList())
-            {
-                if (!invokes.Contains(i) || Time.time < i.time) continue;
-                if (i.repeat >= 0) i.time += i.repeat; else invokes.Remove(i);
-                if (!i.owner.destroyed) Send(i.owner, i.method);
-            }
+                if (Time.time >= i.time && invokes.Remove(i) && !i.owner.destroyed) Send(i.owner, i.method);
 
             foreach (MonoBehaviour mb in Behaviours().ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Send(mb, "LateUpdate");
@@ -267,8 +263,6 @@ namespace UnityEngine
         internal sealed class Routine
         {
             internal MonoBehaviour owner;
-            internal IEnumerator root;
-            internal string methodName;
             internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             internal readonly Coroutine handle = new Coroutine();
             internal bool done, endOfFrame;
@@ -289,12 +283,12 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e, string methodName)
+        internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e)
         {
             if (e == null) return null;
             if (!EngineLoop.IsMainThread)
             {
-                posted.Enqueue(() => StartRoutine(owner, e, methodName));
+                posted.Enqueue(() => StartRoutine(owner, e));
                 return null;
             }
             if (owner.destroyed || !owner.gameObject.activeInHierarchy)
@@ -302,7 +296,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var r = new Routine { owner = owner, root = e, methodName = methodName };
+            var r = new Routine { owner = owner };
             r.stack.Push(e);
             routines.Add(r);
             Advance(r);
@@ -347,14 +341,10 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal sealed class InvokeEntry { internal MonoBehaviour owner; internal string method; internal float time, repeat; }
+        internal sealed class InvokeEntry { internal MonoBehaviour owner; internal string method; internal float time; }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        internal static void CancelInvokes(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
 
         /// <summary>Runs tasks that script code continued (TaskScheduler.Current) on the main loop.</summary>
         internal sealed class MainScheduler : TaskScheduler

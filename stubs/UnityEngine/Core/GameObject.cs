@@ -32,7 +32,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public bool CompareTag(string t) => tag == t;
-        public int layer { get; set; }
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => !destroyed && activeSelfValue && (transformValue.parentValue == null || transformValue.parentValue.gameObject.activeInHierarchy);
         internal bool IsTemplate => transformValue.root.gameObject.isTemplate;
@@ -79,15 +78,6 @@ namespace UnityEngine
             found.AddRange(t.gameObject.GetComponents<T>());
             foreach (Transform child in t.children.ToList()) Collect(child, includeInactive, found);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transformValue; t != null; t = t.parentValue)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         public static GameObject Find(string name)
         {
@@ -113,7 +103,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>(false);
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component

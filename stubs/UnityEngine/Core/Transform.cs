@@ -88,7 +88,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) => this == p || (parentValue != null && parentValue.IsChildOf(p));
     }
 
     public class RectTransform : Transform

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
         public bool isLoaded => handle != 0;
         public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects() { int h = handle; return Engine.Live().Where(g => g.transform.parent == null && g.sceneHandle == h).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -37,7 +36,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>Stand-in-only: the host registers the game's build list (index = build index).</summary>
         public static void SetBuildList(params (string name, Action build)[] list) => buildList = list;
 
-        public static int sceneCountInBuildSettings => buildList.Length;
         public static Scene GetActiveScene() => SceneOf(activeHandle);
         internal static Scene SceneOf(int handle) =>
             handle == Engine.DontDestroyScene ? new Scene { handle = handle, name = "DontDestroyOnLoad", buildIndex = -1 }
