@@ -1,4 +1,4 @@
-// Services and menus (issue 6): interval ads, settings and music, profile and social login, more
+// Services and menus (issues 6 and 9): interval ads, settings and music, profile and social login, more
 // games, back to lobby, debug cheats, tournaments, pause and debug upload; then the rules they rest on.
 using System;
 using System.Collections.Generic;
@@ -153,10 +153,16 @@ namespace Tests
         [Fact]
         public void BackToLobbyAsksThenReturnsTheBetsAndLoadsTheLobby()
         {
-            string output = Play.Run(Play.Returning(50000), "wait 5", "click SixDeck", "wait 5", "click Chip500", "click Chip500", "wait 1",
+            string output = Play.Run(Play.Returning(50000), "wait 5", "click MenuButton", "wait 1", "screen", "click CloseMenu",
+                "click SixDeck", "wait 5", "click Chip500", "click Chip500", "wait 1",
                 "click MenuButton", "wait 1", "click BackToLobby", "wait 1", "screen", "click ConfirmUI/Close", "wait 1", "screen",
                 "click MenuButton", "wait 1", "click BackToLobby", "wait 1", "click Yes", "screen", "wait 3", "screen");
-            string[] screens = output.Split("> screen");
+            // Back to Lobby leaves a table, so only a table's menu offers it.
+            string[] lobby = output.Split("> screen");
+            string menu = lobby[1].Substring(0, lobby[1].IndexOf("> click CloseMenu"));
+            Assert.Contains("CloseMenu <CloseMenu> [button]", menu);
+            Assert.DoesNotContain("BackToLobby", menu);
+            string[] screens = lobby.Skip(1).ToArray();
             Assert.Contains("Question \"Back to the lobby?\"", screens[1]);
             Assert.Contains("Balance \"49,000\"", screens[1]);
             Assert.Contains("scene: Gameplay", screens[2]);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DoozyUI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace QuadeRex
 {
@@ -13,6 +14,9 @@ namespace QuadeRex
         [SerializeField]
         private UIElement DropMenu;
 
+        [SerializeField]
+        private GameObject BackToLobby;
+
         private static HUD instance;
 
         private void Awake()
@@ -22,6 +26,8 @@ namespace QuadeRex
 
         public static void ShowDropMenu()
         {
+            // Back to Lobby leaves a table (ConfirmUI.ConfirmQuit), so it is offered only there.
+            instance.BackToLobby.SetActive(SceneManager.GetActiveScene().buildIndex == (int)GameScenes.Gameplay);
             instance.DropMenu.Show(false);
         }
 

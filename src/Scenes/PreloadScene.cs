@@ -180,7 +180,9 @@ namespace Scenes
             Kit.UIButton("HowToPlay", drop.transform, "How to Play").OnClick.AddListener(hud.ShowHowToPlay);
             Kit.UIButton("MoreGames", drop.transform, "More Games").OnClick.AddListener(hud.ShowMoreGames);
             Kit.UIButton("Profile", drop.transform, "Profile").OnClick.AddListener(hud.ShowProfile);
-            Kit.UIButton("BackToLobby", drop.transform, "Back to Lobby").OnClick.AddListener(hud.ShowBackToLobby);
+            var backToLobby = Kit.UIButton("BackToLobby", drop.transform, "Back to Lobby");
+            backToLobby.OnClick.AddListener(hud.ShowBackToLobby);
+            hud.Set("BackToLobby", backToLobby.gameObject);
             Kit.UIButton("CloseMenu", drop.transform, "Close").OnClick.AddListener(hud.HideDropMenu);
             return hud;
         }
