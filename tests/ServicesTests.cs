@@ -263,6 +263,14 @@ namespace Tests
             Assert.Equal((5, 6, 4, 900), (PlayerManager.Instance.TotalWins, PlayerManager.Instance.TotalLosses, PlayerManager.Instance.TotalBlackjacks, PlayerManager.Instance.TotalWinnings));
             Assert.True(PlayerManager.Instance.IsAcceptedTerms);
             Assert.Equal((5L, 7000L), (Online("TotalWins"), Online("PlayerBalance")));
+
+            // The online balance then follows every change: set, lost and won.
+            EngineLoop.Call(() => PlayerManager.Instance.PlayerBalance -= 500);
+            Assert.Equal(6500L, Online("PlayerBalance"));
+            EngineLoop.Call(() => BalanceManager.ModifyBalance(-1000));
+            Assert.Equal(5500L, Online("PlayerBalance"));
+            EngineLoop.Call(() => BalanceManager.ModifyBalance(2000));
+            Assert.Equal(7500L, Online("PlayerBalance"));
         }
 
         [Fact]

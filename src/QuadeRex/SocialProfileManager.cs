@@ -37,6 +37,20 @@ namespace QuadeRex
             Instance = this;
         }
 
+        private void OnEnable()
+        {
+            BalanceManager.BalanceSet += OnBalanceChanged;
+            BalanceManager.SnapUpdateBalance += OnBalanceChanged;
+            BalanceManager.RollUpdateBalance += OnBalanceChanged;
+        }
+
+        private void OnDisable()
+        {
+            BalanceManager.BalanceSet -= OnBalanceChanged;
+            BalanceManager.SnapUpdateBalance -= OnBalanceChanged;
+            BalanceManager.RollUpdateBalance -= OnBalanceChanged;
+        }
+
         /// <summary>
         /// Readies Facebook; a session still signed in from an earlier start is synced again.
         /// </summary>
@@ -152,6 +166,14 @@ namespace QuadeRex
                 if (task.IsFaulted)
                     Debug.LogError("SocialProfileManager: writing " + field + " failed: " + task.Exception);
             });
+        }
+
+        /// <summary>
+        /// The online profile's balance follows every change while signed in and synced.
+        /// </summary>
+        private void OnBalanceChanged(int amount)
+        {
+            FirebaseDataStatisticsFieldUpdate(BALANCE_KEY, BalanceManager.CurrentBalance);
         }
 
         public void GetUserNameQuery(Action<string> callback)
