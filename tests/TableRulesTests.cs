@@ -184,8 +184,9 @@ namespace Tests
             var boosts = new HashSet<string>();
             for (int t = 0; t < 12; t++)
             {
-                // No ace among the first four cards, so the dealer's no-ace rule leaves the seat's pair alone.
-                Table.Arrange("2C", "3D", "4H", "5S");
+                // An ace where the dealer's first card goes: the no-ace rule of Blackjack and
+                // HighHand swaps it for a later card, never for one moved to the seat.
+                Table.Arrange("2C", "3D", "AH", "5S");
                 var before = shoe.Select(c => c.ToString()).OrderBy(c => c).ToList();
                 EngineLoop.Call(() => UnityEngine.Object.FindObjectOfType<CardShoe>().PrepareCardsForDeal(BlackjackGameplay.Instance.seats));
                 Assert.Equal(before, shoe.Select(c => c.ToString()).OrderBy(c => c));
@@ -204,6 +205,7 @@ namespace Tests
                     _ => shoe[0].symbol == Symbols.Sym_2 && shoe[1].symbol == Symbols.Sym_3,
                 };
                 Assert.True(fits, boost + ": " + shoe[0] + ", " + shoe[1]);
+                if (name is "Blackjack" or "HighHand") Assert.NotEqual(Symbols.Sym_A, shoe[2].symbol);
                 boosts.Add(name);
             }
             AICardHelper.OnPlayerBoostApplied -= applied;

@@ -314,14 +314,13 @@ namespace TorsaRo
                     }
                     boosttype = AICardHelper.BoostedDealerCardsIgnored();
                     // When this rule is set, an ace at the dealer position is swapped for the
-                    // first non-ace in the whole shoe. That can be a card already moved to the
-                    // front.
+                    // next non-ace from that position on, past the cards moved to the front.
                     if (boosttype == AICardHandler.DEALERIGNOREACE)
                     {
                         tempC = _shoe.Cards[dealerCardsIndexes[i]];
                         if (tempC.symbol == Symbols.Sym_A)
                         {
-                            dealerCardsIndexes[i] = _shoe.Cards.FindIndex(c => c.symbol != Symbols.Sym_A);
+                            dealerCardsIndexes[i] = _shoe.Cards.FindIndex(sharedCardIndex, c => c.symbol != Symbols.Sym_A);
                             tempC = _shoe.Cards[sharedCardIndex];
                             _shoe.Cards[sharedCardIndex] = _shoe.Cards[dealerCardsIndexes[i]];
                             _shoe.Cards[dealerCardsIndexes[i]] = tempC;
