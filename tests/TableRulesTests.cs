@@ -174,7 +174,10 @@ namespace Tests
             using var session = Table.Sit("SixDeck", 50000);
             for (int i = 0; i < 4; i++) AICardHelper.OnPlayerWinEvent(1);
             string screen = session.Command("click Chip50", "click Chip50", "screen");
-            Assert.Matches("AIInfo SeatMiddle\n +Streak \"4\"\n +Luck \"Hot\"", Table.Section(screen, "AICardDisplay"));
+            // The readout is kept up to date but never drawn at the table.
+            Assert.DoesNotContain("AIInfo", screen);
+            var readout = UnityEngine.Object.FindObjectOfType<AICardDisplay>().transform.Find("AIInfo SeatMiddle");
+            Assert.Equal(("4", "Hot"), (readout.Find("Streak").GetComponent<TMPro.TMP_Text>().text, readout.Find("Luck").GetComponent<TMPro.TMP_Text>().text));
 
             AICardHelper.IsHelpingHandNeeded = true;
             string boost = null;

@@ -122,14 +122,17 @@ namespace Tests
         {
             string data = Play.Returning(50000, ("TutorialPassed", 0));
             string output = Play.Run(data, "wait 20", "click SixDeck", "wait 10", "click Chip50", "click Chip50",
-                "click Deal", "wait 14", "click Deal", "wait 8", "click Stand", "wait 12", "screen");
+                "click Deal", "wait 14", "click Deal", "wait 8", "click Stand", "wait 12", "click Continue", "click Deal", "wait 8", "screen");
 
             // The AI config's tutorial hands (seat, seat, dealer down, dealer up), each logged as
             // read and as put on the shoe: a blackjack, then 19 against 17.
             var cards = Regex.Matches(output, @"^\[Log\] Sym_(\w+) of \w+$", RegexOptions.Multiline).Select(m => m.Groups[1].Value);
-            Assert.Equal("A K 9 7 A K 9 7 10 9 10 7 10 9 10 7", string.Join(" ", cards));
+            Assert.Equal("A K 9 7 A K 9 7 10 9 10 7 10 9 10 7", string.Join(" ", cards.Take(16)));
             Assert.Equal(1, (int)JObject.Parse(File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")))["TutorialPassed"]);
-            Assert.Matches("AIInfo SeatMiddle\n +Streak \"2\"\n +Luck \"Warm\"", Table.Section(Play.LastScreen(output), "AICardDisplay"));
+            // Two wins make the middle seat Warm at the next deal (each seat's luck is logged in
+            // turn); the readout is not drawn.
+            Assert.Contains("[Log] Cold\n[Log] 0\n[Log] IsLucky::False\n[Log] Warm\n[Log] 30\n[Log] IsLucky::True\n", output);
+            Assert.DoesNotContain("AIInfo", Play.LastScreen(output));
         }
     }
 }

@@ -43,15 +43,14 @@ namespace Scenes
             var containers = new List<AICardDisplay.AIInfoDisplayContainer>();
             for (int i = 0; i < 3; i++)
             {
-                // The display hides each seat's debug box (the boost chance) in its Awake.
+                // The display hides each seat's readout box in its Awake.
                 var box = Kit.Ui("AIInfo " + SeatNames[i], aiDisplay.transform).At(400 - 400 * i, -100);
-                var debug = Kit.Ui("Debug", box);
                 containers.Add(new AICardDisplay.AIInfoDisplayContainer {
-                    thisGameobject = debug.gameObject,
+                    thisGameobject = box.gameObject,
                     TextStreak = Kit.Label("Streak", box),
                     TextLuck = Kit.Label("Luck", box),
                     TextDebugBoost = Kit.Label("Boost", box),
-                    TextDebugChance = Kit.Label("Chance", debug) });
+                    TextDebugChance = Kit.Label("Chance", box) });
             }
             aiDisplay.Set("infoDisplayContainers", containers);
 
