@@ -55,9 +55,10 @@ public static class Player
             case "wait" when words.Length > 1: EngineLoop.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "click" when words.Length > 1: Click(string.Join(" ", words.Skip(1))); break;
             case "type" when words.Length > 1: Type(words[1], words.Length > 2 ? words[2] : ""); break;
+            case "send" when words.Length > 2: Send(words[1], words[2]); break;
             case "key" when words.Length > 1: Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineLoop.Step(); break;
             case "screen": Screen(); break;
-            default: Out.WriteLine("commands: wait S | click NAME | type NAME TEXT | key CODE | screen | quit"); break;
+            default: Out.WriteLine("commands: wait S | click NAME | type NAME TEXT | send NAME METHOD [TEXT] | key CODE | screen | quit"); break;
         }
         return true;
     }
@@ -118,6 +119,15 @@ public static class Player
         var field = go.GetComponent<InputField>();
         if (field == null) { Out.WriteLine($"{name} is not an input field"); return; }
         EngineLoop.Call(() => field.text = text);
+    }
+
+    /// <summary>What the page that embeds the game does: a message, with an optional text, to an object.</summary>
+    static void Send(string name, string message)
+    {
+        GameObject go = Find(name);
+        if (go == null) return;
+        string[] parts = message.Split(' ', 2);
+        EngineLoop.Call(() => go.SendMessage(parts[0], parts.Length > 1 ? parts[1] : null));
     }
 
     static void Screen()

@@ -214,7 +214,7 @@ namespace Tests
             using var s = new Session(d => Prefs(d, "{\"AcceptedTerms\":1,\"FirstTimeUser\":0,\"TutorialPassed\":1,\"Balance\":50000}"));
             s.Command("wait 5", "click SixDeck", "wait 5", "click Chip500", "click Deal", "wait 0.2");
             PauseController pause = null;
-            EngineLoop.Call(() => (pause = new GameObject("PauseController").AddComponent<PauseController>()).OnPause());
+            EngineLoop.Call(() => (pause = UnityEngine.Object.FindObjectOfType<PauseController>()).OnPause());
             float time = Time.time;
             int states = s.Logs.Count(l => l.Contains("Entering State"));
             var card = UnityEngine.Object.FindObjectsOfType<TorsaRo.PlayingCard>().First().transform;

@@ -1,6 +1,6 @@
 // Scene 0, "Preload": the objects that live for the whole session. GameManager comes first, since
 // its Awake spawns the player, analytics, ad and music managers that the rest reads in Awake; the
-// config manager, unlockables, DoozyUI's UIManager and SceneLoader and the bust-out manager sit
+// pause controller, config manager, unlockables, DoozyUI's UIManager and SceneLoader and the bust-out manager sit
 // under it. The HUD, veil, query blocker and dialogs sit under UserInterfaceController. Both roots
 // are kept by the game's own DontDestroyOnLoad calls, so all under them persists; Preload is left
 // behind. More Games reads its config in Awake, so each later scene builds its own
@@ -56,6 +56,9 @@ namespace Scenes
             manager.analyticsManagerRef = analytics.transform;
             manager.adManagerRef = ads.transform;
             manager.musicPlayer = music.transform;
+
+            // The page that embeds the game pauses and resumes it through this object.
+            Kit.Add<PauseController>("PauseController", root.transform).thisGameController = manager;
 
             Kit.Add<ConfigManager>("ConfigManager", root.transform).SocialSettings = ScriptableObject.CreateInstance<SocialSettings>();
 

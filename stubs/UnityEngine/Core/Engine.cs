@@ -117,7 +117,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
         }
 
-        static MethodInfo Method(Type type, string name, int argc)
+        internal static MethodInfo Method(Type type, string name, int argc)
         {
             lock (methods)
             {

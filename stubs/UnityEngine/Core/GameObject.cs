@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject, Component and Behaviour: components, activation cascading
-// to children (Awake/OnEnable/OnDisable sent as Unity does), lookups and scenes.
+// to children (Awake/OnEnable/OnDisable sent as Unity does), lookups, scenes and SendMessage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,6 +77,15 @@ namespace UnityEngine
             if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             found.AddRange(t.gameObject.GetComponents<T>());
             foreach (Transform child in t.children.ToList()) Collect(child, includeInactive, found);
+        }
+
+        /// <summary>Calls the method, with the value when one is given, on every script of this object.</summary>
+        public void SendMessage(string methodName, object value = null)
+        {
+            object[] args = value == null ? new object[0] : new[] { value };
+            var receivers = components.OfType<MonoBehaviour>().Where(mb => !mb.destroyed && Engine.Method(mb.GetType(), methodName, args.Length) != null).ToList();
+            if (receivers.Count == 0) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            foreach (MonoBehaviour mb in receivers) Engine.Send(mb, methodName, args);
         }
 
         public static GameObject Find(string name)
