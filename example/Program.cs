@@ -137,6 +137,9 @@ public static class Player
         foreach (Transform root in roots) Print(root, 0);
         foreach (AudioSource audio in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null))
             Out.WriteLine($"audio: {audio.clip.name} playing on {audio.name}");
+        foreach (var sound in UIManager.Played.GroupBy(n => n))
+            Out.WriteLine($"sound: {sound.Key} played {sound.Count()}x since the last screen");
+        UIManager.Played.Clear();
     }
 
     static void Print(Transform t, int depth)

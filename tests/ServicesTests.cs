@@ -294,15 +294,19 @@ namespace Tests
         [Fact]
         public void SavedSettingsComeBackAndSoundSetsTheUiVolume()
         {
-            using var s = new Session(d => Prefs(d, "{\"AcceptedTerms\":1,\"FirstTimeUser\":0,\"TutorialPassed\":1,\"Balance\":50000,\"Music\":1,\"Sound\":0,\"Notifs\":1}"));
-            string screen = s.Command("wait 5", "click MenuButton", "wait 1", "click Settings", "wait 1", "screen");
+            using var s = Table.Sit("SixDeck", 50000, ("Music", 1), ("Sound", 0), ("Notifs", 1));
+            // A push with no insurance: the dealer's face-down card flips only on Stand.
+            Table.Arrange("10C", "7H", "9S", "8D");
+            string screen = s.Command("click Chip500", "click Deal", "wait 4", "click MenuButton", "wait 1", "click Settings", "wait 1", "screen");
             Assert.Contains("Music <Music> [toggle on]", screen);
             Assert.Contains("Sound <Sound> [toggle off]", screen);
             Assert.Contains("Notifications <Notifications> [toggle on]", screen);
             Assert.Equal(0f, UIManager.Soundy.masterVolume);
+            Assert.DoesNotContain("sound:", screen);
             s.Command("click Sound");
             Assert.Equal((1f, 1), (UIManager.Soundy.masterVolume, PlayerPrefs.GetInt("Sound")));
-            s.Command("click Sound");
+            Assert.Contains("sound: card flip played 1x", s.Command("click SettingsUI/Close", "wait 1", "click Stand", "wait 6", "screen"));
+            s.Command("click MenuButton", "wait 1", "click Settings", "wait 1", "click Sound");
             Assert.Equal((0f, 0), (UIManager.Soundy.masterVolume, PlayerPrefs.GetInt("Sound")));
         }
     }

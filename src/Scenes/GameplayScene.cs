@@ -274,6 +274,7 @@ namespace Scenes
             var clearSideBet = TableKit.ButtonPrefab<ButtonClearBet>("ClearSideBet", "Clear");
             clearSideBet.GetComponent<UIButton>().OnClick.AddPersistentListener(clearSideBet.OnButtonClick_Sidebet_Clear);
             p.SideBetClear = clearSideBet.gameObject;
+            clearBet.SoundClickName = clearSideBet.SoundClickName = "clear bet";
 
             var area = Kit.Prefab("BetArea");
             area.transform.localPosition = new Vector3(0f, -150f, 0f);

@@ -1,6 +1,6 @@
 // Stand-in for DoozyUI's navigation and UIManager: UINavigation shows and hides every active
 // UIElement with a pointer's category and name (hidden elements stay active, so they are found);
-// UIManager holds the Soundy master volume and the UI sound calls.
+// UIManager holds the Soundy master volume and records the UI sounds played while it is above 0.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,11 +56,16 @@ namespace DoozyUI
         public static class Soundy
         {
             public static float masterVolume = 1f;
-            static Soundy() { EngineLoop.Reset += () => masterVolume = 1f; }
+            static Soundy() { EngineLoop.Reset += () => { masterVolume = 1f; Played.Clear(); }; }
         }
 
-        /// <summary>UI sounds are one-shot effects with no placeholder clip here, so nothing plays.</summary>
-        public static void PlaySound(string soundName) { }
+        /// <summary>The one-shot sounds heard, in order; the player shows and empties it.</summary>
+        public static readonly List<string> Played = new List<string>();
+
+        public static void PlaySound(string soundName)
+        {
+            if (Soundy.masterVolume > 0f && !string.IsNullOrEmpty(soundName)) Played.Add(soundName);
+        }
         public static void PlaySound(AudioClip sound) => PlaySound(sound != null ? sound.name : null);
     }
 }
