@@ -158,20 +158,19 @@ namespace Tests
                 "click MenuButton", "wait 1", "click BackToLobby", "wait 1", "screen", "click ConfirmUI/Close", "wait 1", "screen",
                 "click MenuButton", "wait 1", "click BackToLobby", "wait 1", "click Yes", "screen", "wait 3", "screen");
             // Back to Lobby leaves a table, so only a table's menu offers it.
-            string[] lobby = output.Split("> screen");
-            string menu = lobby[1].Substring(0, lobby[1].IndexOf("> click CloseMenu"));
+            string[] screens = output.Split("> screen");
+            string menu = screens[1].Substring(0, screens[1].IndexOf("> click CloseMenu"));
             Assert.Contains("CloseMenu <CloseMenu> [button]", menu);
             Assert.DoesNotContain("BackToLobby", menu);
-            string[] screens = lobby.Skip(1).ToArray();
-            Assert.Contains("Question \"Back to the lobby?\"", screens[1]);
-            Assert.Contains("Balance \"49,000\"", screens[1]);
-            Assert.Contains("scene: Gameplay", screens[2]);
-            Assert.DoesNotContain("ConfirmUI", screens[2]);
-            Assert.Contains("BetTotal \"1K\"", screens[2]);
-            Assert.Contains("LoadingScreenUI <Loading screen>", screens[3]);
-            Assert.Contains("scene: MainMenu", screens[4]);
-            Assert.DoesNotContain("LoadingScreenUI", screens[4]);
-            Assert.Contains("Balance \"50,000\"", screens[4]);
+            Assert.Contains("Question \"Back to the lobby?\"", screens[2]);
+            Assert.Contains("Balance \"49,000\"", screens[2]);
+            Assert.Contains("scene: Gameplay", screens[3]);
+            Assert.DoesNotContain("ConfirmUI", screens[3]);
+            Assert.Contains("BetTotal \"1K\"", screens[3]);
+            Assert.Contains("LoadingScreenUI <Loading screen>", screens[4]);
+            Assert.Contains("scene: MainMenu", screens[5]);
+            Assert.DoesNotContain("LoadingScreenUI", screens[5]);
+            Assert.Contains("Balance \"50,000\"", screens[5]);
         }
 
         [Fact]
