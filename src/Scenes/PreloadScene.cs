@@ -1,7 +1,7 @@
 // Scene 0, "Preload": the objects that live for the whole session. GameManager comes first, since
 // its Awake spawns the player, analytics, ad and music managers that the rest reads in Awake; the
-// pause controller, config manager, unlockables, DoozyUI's UIManager and SceneLoader and the bust-out manager sit
-// under it. The HUD, veil, query blocker and dialogs sit under UserInterfaceController. Both roots
+// pause controller, config manager, unlockables, DoozyUI's UIManager and SceneLoader and the
+// bust-out manager sit under it. The HUD, veil, query blocker and dialogs sit under UserInterfaceController. Both roots
 // are kept by the game's own DontDestroyOnLoad calls, so all under them persists; Preload is left
 // behind. More Games reads its config in Awake, so each later scene builds its own
 // (MainMenuScene.MoreGames).
