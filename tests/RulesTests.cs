@@ -56,6 +56,10 @@ namespace Tests
             dealer.cards[0].isVisible = true;
             dealer.UpdateValues(true);
             Assert.Equal("16", dealer.GetValuesText());
+
+            // The up card is the second: with one card dealt there is none to show.
+            var one = Hand(true, Symbols.Sym_A);
+            Assert.False(one.IsShowingAnAce() || one.IsShowingATenValueCard());
         }
     }
 

@@ -205,6 +205,13 @@ namespace Tests
             string[] lines = logs.Substring(logs.IndexOf("Log: Current Server Date:")).Split('\n');
             Assert.InRange(double.Parse(lines[4].Substring("Log: ".Length), CultureInfo.InvariantCulture), 49.9, 50.01);
             Assert.Contains("Get time left/entry fee/", lines[5]);
+
+            // With no tournament stored, both checks run all the same.
+            File.Delete(Path.Combine(s.Data, "database.json"));
+            int from = s.Logs.Count;
+            EngineLoop.Call(() => UnityEngine.Object.FindObjectOfType<TorsaRo.TournamentController>().gameObject.SendMessage("OnFirebaseInit"));
+            Until(s, () => s.Logs.Skip(from).Contains("Log:  <b> Time  </b> Get time left/entry fee/"));
+            Assert.Contains(s.Logs.Skip(from), l => l.Contains("Here goes check for the tournament"));
         }
 
         [Fact]

@@ -122,6 +122,11 @@ namespace Tests
             Assert.Contains("BetTotal \"200\"", Table.Section(results, "SeatRight"));
             Assert.Contains("BetTotal \"200\"", Table.Section(results, "SeatMiddle"));
             Assert.Equal("50,300", Table.Balance(session.Command("click Clear", "wait 1", "screen")));
+
+            // A turn for a hand that is missing moves play on and ends.
+            var turn = new BJ_PlayerTurnState(UnityEngine.Object.FindObjectOfType<BJGameStateController>(), null, BlackjackGameplay.Instance.seats[1]);
+            EngineLoop.Call(() => turn.OnEnter(null));
+            Assert.True(turn.Complete);
         }
 
         [Fact]
@@ -138,6 +143,7 @@ namespace Tests
             string shuffle = "";
             for (int i = 0; i < 40 && !shuffle.Contains("Shuffling"); i++) shuffle = session.Command("wait 0.5", "screen");
             Assert.Contains("Text \"Shuffling\"", shuffle);
+            Assert.Contains("sound: card shuffle played 1x", shuffle);
             Assert.Equal(52, Table.Shoe.Cards.Count);
         }
 
@@ -171,7 +177,7 @@ namespace Tests
         [Fact]
         public void WinStreakSetsTheLuckAndTheBoostSwapsItsCardsToTheFront()
         {
-            using var session = Table.Sit("SixDeck", 50000);
+            using var session = Table.Sit("SixDeck", 50000, ("TotalWins", 2));
             for (int i = 0; i < 4; i++) AICardHelper.OnPlayerWinEvent(1);
             string screen = session.Command("click Chip50", "click Chip50", "screen");
             // The readout is kept up to date but never drawn at the table.
@@ -188,8 +194,10 @@ namespace Tests
             for (int t = 0; t < 12; t++)
             {
                 // An ace where the dealer's first card goes: the no-ace rule of Blackjack and
-                // HighHand swaps it for a later card, never for one moved to the seat.
-                Table.Arrange("2C", "3D", "AH", "5S");
+                // HighHand swaps it for a later card, never for one moved to the seat. Blackjack's
+                // ace comes from there and its ten from the front, where the ace is put first; the
+                // 4-18 rule of DoubleDown and Pair turns the dealer's A+9 to A+7, past the 10 and 8.
+                Table.Arrange("KC", "5D", "AH", "9S", "10C", "8D", "7C");
                 var before = shoe.Select(c => c.ToString()).OrderBy(c => c).ToList();
                 EngineLoop.Call(() => UnityEngine.Object.FindObjectOfType<CardShoe>().PrepareCardsForDeal(BlackjackGameplay.Instance.seats));
                 Assert.Equal(before, shoe.Select(c => c.ToString()).OrderBy(c => c));
@@ -205,14 +213,29 @@ namespace Tests
                     "HighHand" => best >= 18 && best <= 20,
                     "DoubleDown" => best == 10 || best == 11,
                     "Pair" => shoe[0].symbol == shoe[1].symbol,
-                    _ => shoe[0].symbol == Symbols.Sym_2 && shoe[1].symbol == Symbols.Sym_3,
+                    _ => shoe[0].symbol == Symbols.Sym_K && shoe[1].symbol == Symbols.Sym_5,
                 };
                 Assert.True(fits, boost + ": " + shoe[0] + ", " + shoe[1]);
-                if (name is "Blackjack" or "HighHand") Assert.NotEqual(Symbols.Sym_A, shoe[2].symbol);
+                if (name is "Blackjack" or "HighHand") Assert.DoesNotContain(Symbols.Sym_A, new[] { shoe[2].symbol, shoe[3].symbol });
+                if (name is "DoubleDown" or "Pair") Assert.InRange(shoe[2].values.Last() + shoe[3].values.Last(), 4, 18);
                 boosts.Add(name);
             }
             AICardHelper.OnPlayerBoostApplied -= applied;
             Assert.Contains(boosts, b => b is "Blackjack" or "HighHand" or "DoubleDown" or "Pair");
+
+            // Both seats boosted to Blackjack with the dealer kept to 4-18 and no ace: each seat
+            // keeps its own cards, though the middle seat's ten lies where its ace goes first.
+            var config = UnityEngine.Object.FindObjectOfType<AICardConfig>();
+            foreach (var level in config.GetPossibleLuckLevels()) level.boostchancepercent = 100;
+            var blackjack = config.GetPossibleBoostForApplying()[0];
+            (blackjack.boostchance, blackjack.dealercardsreceived) = (100, new[] { "RANDOM4-18" });
+            for (int i = 0; i < 4; i++) AICardHelper.OnPlayerWinEvent(0);
+            session.Command("click SeatRight/SeatButton", "click Chip50", "click Chip50");
+            Table.Arrange("2C", "QD", "KC", "5S", "3H", "4D", "AH", "AD");
+            int logged = session.Logs.Count;
+            EngineLoop.Call(() => UnityEngine.Object.FindObjectOfType<CardShoe>().PrepareCardsForDeal(BlackjackGameplay.Instance.seats));
+            Assert.Equal("A Q A K 3 4", string.Join(" ", shoe.Take(6).Select(c => c.symbol.ToString().Substring(4))));
+            Assert.Equal(2, session.Logs.Skip(logged).Count(l => l.Contains("Cheated prevented card")));
         }
     }
 }

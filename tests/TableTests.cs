@@ -115,6 +115,13 @@ namespace Tests
 
             // 1K times the pair's 200: the side bet is taken, the payout goes to the balance.
             Assert.Equal("294,000", Table.Balance(session.Command("wait 2", "screen")));
+
+            // The payout table zooms in and back out, keeping its depth.
+            var zoomed = UnityEngine.Object.FindObjectOfType<BlackjackLuckyLadiesUI>().transform;
+            session.Command("click PayoutZoom", "wait 1");
+            Assert.Equal(new UnityEngine.Vector3(1.5f, 1.5f, 1f), zoomed.localScale);
+            session.Command("click PayoutZoom", "wait 1");
+            Assert.Equal(UnityEngine.Vector3.one, zoomed.localScale);
         }
 
         [Fact]

@@ -208,7 +208,7 @@ namespace Scenes
             luckyLadies.BJLuckyLadyPayoutInfo = ratios;
             luckyLadies.Labels = new[] { title.gameObject };
             luckyLadies.zoomedPos = new Vector2(0f, -100f);
-            luckyLadies.zoomedScale = new Vector2(1.5f, 1.5f);
+            luckyLadies.zoomedScale = new Vector3(1.5f, 1.5f, 1f);
             luckyLadies.SpritePayoutInfo = info.gameObject;
             var zoom = Kit.Toggle("PayoutZoom", panel.transform, false);
             zoom.onValueChanged.AddListener(on => { if (on) luckyLadies.OnToggle_ZoomView(); else luckyLadies.OnToggle_ZoomOutView(); });

@@ -240,10 +240,14 @@ namespace TorsaRo
                             Debug.Log(_shoe.Cards[sharedCardIndex]);
                             Debug.Log(_shoe.Cards[playerCardIndexes[h, i]]);
                             // Swapping, not overwriting, keeps every card in the shoe exactly
-                            // once.
+                            // once. A chosen card still to be placed that sat at this position has
+                            // moved with the swap, so its index follows it.
                             tempC = _shoe.Cards[sharedCardIndex];
                             _shoe.Cards[sharedCardIndex] = _shoe.Cards[playerCardIndexes[h, i]];
                             _shoe.Cards[playerCardIndexes[h, i]] = tempC;
+                            for (int s = 0; s < _seats.Count; s++)
+                                for (int c = 0; c < 2; c++)
+                                    if (playerCardIndexes[s, c] == sharedCardIndex) playerCardIndexes[s, c] = playerCardIndexes[h, i];
                             Debug.Log(_shoe.Cards[sharedCardIndex]);
                             Debug.Log(_shoe.Cards[playerCardIndexes[h, i]]);
                             sharedCardIndex++;
@@ -288,7 +292,7 @@ namespace TorsaRo
                                     int sum = 0;
                                     do
                                     {
-                                        sum = temp_handSum - (_shoe.Cards[nextIndex].values.Count > 1 ? _shoe.Cards[nextIndex].values[1] : _shoe.Cards[nextIndex].values[0]);
+                                        sum = temp_handSum - (_shoe.Cards[sharedCardIndex].values.Count > 1 ? _shoe.Cards[sharedCardIndex].values[1] : _shoe.Cards[sharedCardIndex].values[0]);
                                         nextIndex++;
                                         // Running off the end of the shoe leaves the second dealer
                                         // card unchanged.
@@ -317,7 +321,7 @@ namespace TorsaRo
                     // next non-ace from that position on, past the cards moved to the front.
                     if (boosttype == AICardHandler.DEALERIGNOREACE)
                     {
-                        tempC = _shoe.Cards[dealerCardsIndexes[i]];
+                        tempC = _shoe.Cards[sharedCardIndex];
                         if (tempC.symbol == Symbols.Sym_A)
                         {
                             dealerCardsIndexes[i] = _shoe.Cards.FindIndex(sharedCardIndex, c => c.symbol != Symbols.Sym_A);

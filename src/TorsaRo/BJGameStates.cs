@@ -716,7 +716,7 @@ namespace TorsaRo
         public override void OnEnter(aBJGameState originState)
         {
             // A null hand cannot be played, so play moves on to the next hand, seat, or dealer
-            // without completing this state.
+            // and this state completes.
             if(Hand == null)
             {
                 if (!(_controller.GameData.InitiateNextHand()))
@@ -741,6 +741,7 @@ namespace TorsaRo
                                                                                 _controller.GameData.seats[_controller.GameData.CurrSeatIndex]));
                 }
 
+                Complete = true;
                 return;
             }
             // After a bust, the result event plays and the state advances in OnUpdate once its

@@ -28,8 +28,8 @@ namespace TorsaRo
         protected RectTransform thisRect;
         protected Vector2 initPos;
         public Vector2 zoomedPos;
-        protected Vector2 initScale;
-        public Vector2 zoomedScale;
+        protected Vector3 initScale;
+        public Vector3 zoomedScale;
         public float zoomDuration = 0.1f;
 
 
@@ -93,9 +93,9 @@ namespace TorsaRo
 
         public void OnToggle_ZoomView()
         {
-            // Finishes any running tweens with this as their id at once, so rapid toggles start
+            // Finishes any running tweens of this panel's rect at once, so rapid toggles start
             // from a settled state.
-            DOTween.Complete(this);
+            DOTween.Complete(thisRect);
             thisRect.DOAnchorPos(zoomedPos, zoomDuration);
             thisRect.DOScale(zoomedScale, zoomDuration);
             foreach (GameObject obj in Labels)
@@ -106,7 +106,7 @@ namespace TorsaRo
 
         public void OnToggle_ZoomOutView()
         {
-            DOTween.Complete(this);
+            DOTween.Complete(thisRect);
             thisRect.DOAnchorPos(initPos, zoomDuration);
             thisRect.DOScale(initScale, zoomDuration);
             foreach (GameObject obj in Labels)

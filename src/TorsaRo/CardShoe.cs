@@ -263,10 +263,8 @@ namespace TorsaRo {
         }
 
         public void ShuffleDeck(){
+            // Shuffle calls OnShuffleAction, which runs the shuffle animation and sound.
             _shoe.Shuffle();
-            // Shuffle already calls OnShuffleAction, so this runs the shuffle animation and sound
-            // a second time.
-            _shoe.OnShuffleAction();
         }
 
         protected void ShowShuffleAnimation(){

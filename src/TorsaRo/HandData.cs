@@ -156,12 +156,12 @@ namespace TorsaRo
         /// </summary>
         public bool IsShowingATenValueCard()
         {
-            return cards.Count > 0 && cards[1].HasValue(10);
+            return cards.Count > 1 && cards[1].HasValue(10);
         }
 
         public bool IsShowingAnAce()
         {
-            return cards.Count > 0 && cards[1].symbol == Symbols.Sym_A;
+            return cards.Count > 1 && cards[1].symbol == Symbols.Sym_A;
         }
 
         public bool IsCardInHand(Symbols cardValue)

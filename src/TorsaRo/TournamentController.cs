@@ -2,6 +2,7 @@ using Firebase.Database;
 using Firebase.Functions;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Events;
@@ -92,9 +93,8 @@ namespace TorsaRo
 
         void _tournamentsRef_GetCompleted(DataSnapshot e)
         {
-            // If nothing matches the query the value is not a dictionary, result is null and the
-            // loop throws.
-            var result = e.Value as Dictionary<string, object>;
+            // If nothing matches the query the value is not a dictionary, and the list stays empty.
+            var result = e.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
 
             int i = 0;
             prevTournaments = new List<TournamentData>();
@@ -143,7 +143,7 @@ namespace TorsaRo
 
         void TournamentController_GetActive(DataSnapshot e)
         {
-            var result = e.Value as Dictionary<string, object>;
+            var result = e.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
             currTournament = new TournamentData();
 
             // With several active tournaments each overwrites the last, so only the final one
@@ -198,7 +198,7 @@ namespace TorsaRo
 
             Dictionary<string, object> data = new Dictionary<string, object>();
             // The date function is asked for this format, and its formattedDate reply is then
-            // parsed with the device culture.
+            // parsed day first, whatever the device culture.
             data["format"] = "DD/MM/YYYY hh:mm:ss";
 
             functions.CallAsync(data).ContinueWith((Task<HttpsCallableResult> callTask) => {
@@ -207,9 +207,9 @@ namespace TorsaRo
 
                     Debug.Log("FAILED!");
                     Debug.Log(string.Format("  Error: {0}", callTask.Exception));
-                    // On failure the device clock is used but the callback is not invoked, so
-                    // nothing after the lookup runs.
+                    // On failure the device clock is used instead.
                     _serverDateTime = System.DateTime.Now;
+                    callback?.Invoke();
 
                 }
                 else
@@ -217,7 +217,7 @@ namespace TorsaRo
                   
                         System.Collections.IDictionary  jsonData = (System.Collections.IDictionary)callTask.Result.Data;
                     Debug.Log(string.Format("Current Server Date: {0}",jsonData["formattedDate"].ToString()));
-                    _serverDateTime = DateTime.Parse( jsonData["formattedDate"].ToString());
+                    _serverDateTime = DateTime.Parse( jsonData["formattedDate"].ToString(), CultureInfo.GetCultureInfo("en-GB"));
                     callback?.Invoke();
                 }
             });
