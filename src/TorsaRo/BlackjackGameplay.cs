@@ -433,7 +433,7 @@ namespace TorsaRo
                 // if loseamount is not total bet, return the difference
                 if (loseamount != seat.GetTotalBet(betareaindex))
                 {
-                    int returnamount = seat.TotalBet - loseamount;
+                    int returnamount = seat.GetTotalBet(betareaindex) - loseamount;
                     seat.LoseBet(betareaindex);
                     // This lambda captures betareaindex from the enclosing call and ignores the
                     // _betareaindex it is given, so every chip goes to the same area.
@@ -1877,12 +1877,14 @@ namespace TorsaRo
                     {
                         payout *= i.ratio;
                         // The side bet chips are removed first, and the winnings are placed 0.125
-                        // s later in bet area 0.
+                        // s later in bet area 0. The delayed calls keep this seat, since the next
+                        // seat's check replaces the shared field.
                         seat.LoseSideBet();
+                        GameSeat paidSeat = seat;
 
                         DelayedCall(() =>
                         {
-                            IncreaseBetByValue(payout, seat, 0);
+                            IncreaseBetByValue(payout, paidSeat, 0);
                         }, 0.125f);
 
                         switch (Array.IndexOf(playerSeats, seat))
@@ -1890,7 +1892,7 @@ namespace TorsaRo
                             case 0:
                                 DelayedCall(() =>
                                 {
-                                    seat.DeactivateSideBet();
+                                    paidSeat.DeactivateSideBet();
                                     // ClearSideBet refunds whatever side bet remains to the
                                     // balance, one second after the payout has been placed.
                                     ClearSideBet(0);
@@ -1899,14 +1901,14 @@ namespace TorsaRo
                             case 1:
                                 DelayedCall(() =>
                                 {
-                                    seat.DeactivateSideBet();
+                                    paidSeat.DeactivateSideBet();
                                     ClearSideBet(1);
                                 }, 1f);
                                 break;
                             case 2:
                                 DelayedCall(() =>
                                 {
-                                    seat.DeactivateSideBet();
+                                    paidSeat.DeactivateSideBet();
                                     ClearSideBet(2);
                                 }, 1f);
                                 break;

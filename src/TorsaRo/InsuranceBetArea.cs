@@ -21,6 +21,11 @@ namespace TorsaRo {
             ResetBet();
         }
 
+        public override void ResetBet () {
+            base.ResetBet();
+            chipOffset = 0;
+        }
+
         public void AddBet (int amt) {
             // Sets the insurance total directly, replacing any earlier amount rather than adding
             // to it.

@@ -71,7 +71,7 @@ namespace TorsaRo {
             }
 
             // A hand with no parent seat gets a transparent glow, so later SetActive(true) calls
-            // show nothing for it.
+            // show nothing for it until ClearHands restores the colour.
             if (_handData.parentSeat == null)
             {
                 _activeGlowSprite.color = Color.clear;
@@ -84,6 +84,7 @@ namespace TorsaRo {
             // at -_initRight (110 with the default).
             _activeGlowSprite.rectTransform.offsetMax = new Vector2(-_initRight, _activeGlowSprite.rectTransform.offsetMax.y);
             _activeGlowSprite.gameObject.SetActive(false);
+            _activeGlowSprite.color = _activeGlowSpriteColor;
             // Resets the shared HandData before dropping the reference, so the data object is
             // emptied, not just detached.
             _handData.Reset();
@@ -221,7 +222,7 @@ namespace TorsaRo {
             PlayingCard refCard = _cards[cardindex];
             // Yoyo over two loops pushes the card 100 units left and back, ending where it started
             // after 0.5 s.
-            refCard.myTransform.DOLocalMove(new Vector3(-100f, 0f, 0f), 0.25f, true).SetDelay(0.25f + adddelay).SetLoops(2, LoopType.Yoyo).SetAutoKill(true).SetUpdate(UpdateType.Late);
+            refCard.myTransform.DOLocalMove(new Vector3(-100f, 0f, 0f), 0.25f, true).SetRelative().SetDelay(0.25f + adddelay).SetLoops(2, LoopType.Yoyo).SetAutoKill(true).SetUpdate(UpdateType.Late);
             // Zero-length tween as a timer, so the flip and callback fire once the slide returns.
             refCard.myTransform.DOScale(Vector3.one, 0f).SetDelay(0.5f + adddelay).SetAutoKill(true).OnComplete(()=>{
                 refCard.FlipCard(false);

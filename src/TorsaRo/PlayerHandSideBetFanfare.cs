@@ -42,14 +42,14 @@ namespace TorsaRo {
             BlackjackSideBetFanfare bjsbf = BlackjackSideBetFanfares.Find((bjsdf) => bjsdf.HandResult == result);
             if (bjsbf != null)
             {
-                // Held in a shared field, so a second call within the one-second hold redirects
-                // the earlier coroutine's Hide to the new banner.
+                // Each coroutine hides the banner it showed, even when another shows within the
+                // one-second hold.
                 fanfare = bjsbf.Fanfare;
-                StartCoroutine(PlayFanfare());
+                StartCoroutine(PlayFanfare(fanfare));
             }
         }
 
-        IEnumerator PlayFanfare(){
+        IEnumerator PlayFanfare(UIElement fanfare){
             fanfare.customStartAnchoredPosition = fanfarePos;
             fanfare.Show();
             yield return new WaitForSeconds(1f);
