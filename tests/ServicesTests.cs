@@ -52,6 +52,10 @@ namespace Tests
             Assert.Single(s.Logs, l => l == "Log: AdColony: showing interstitial ad of zone vzadbreak01");
             // An ad ready per zone, the shown one replaced by a fresh one.
             Assert.Equal((2, 1), (s.Logs.Count(l => l == "Log: OnInterstitialReady::vzadbreak01"), s.Logs.Count(l => l == "Log: OnInterstitialReady::vzbustout01")));
+            // The next break shows that fresh ad.
+            EngineLoop.Call(() => AdManager.ShowAdBreak());
+            s.Command("wait 3");
+            Assert.Equal(2, s.Logs.Count(l => l == "Log: AdColony: showing interstitial ad of zone vzadbreak01"));
         }
 
         [Fact]

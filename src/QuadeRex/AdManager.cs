@@ -26,10 +26,11 @@ namespace QuadeRex
 
         void Start()
         {
-            // Initialized is never set to true here, so each Start registers the handlers again
-            // and reconfigures.
+            // Runs once per session, so a later Start neither registers the handlers again nor
+            // reconfigures.
             if (!Initialized)
             {
+                Initialized = true;
                 AppOptions appOptions = new AppOptions();
                 appOptions.AdOrientation = AdOrientationType.AdColonyOrientationAll;
 
@@ -121,7 +122,8 @@ namespace QuadeRex
         }
 
         /// <summary>
-        /// Does nothing when the index is past the end or that zone has no ready ad.
+        /// Does nothing when the index is past the end or that zone has no ready ad. A shown ad is
+        /// used up, so the zone's slot is cleared and a new ad is requested.
         /// </summary>
         public void ShowAdByIndex(int index)
         {
@@ -129,6 +131,8 @@ namespace QuadeRex
             {
                 Ads.ShowAd(_ads[index]);
                 Debug.Log("ShowAd::" + _ads[index].ZoneId);
+                _ads[index] = null;
+                Ads.RequestInterstitialAd(ZoneIDs[index], null);
             }
         }
     }

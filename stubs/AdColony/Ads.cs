@@ -1,7 +1,8 @@
 // Stand-in for the AdColony SDK (namespace AdColony; its enums are the game's own src/AdColony/Enums.cs).
 // Configure makes the zones and reports them at the next frame; a requested interstitial is ready at
 // the next frame; a show prints "AdColony: showing interstitial ad of zone <id>". An ad is good for
-// one show: once shown it has Expired and OnExpiring is raised, so the game requests a fresh one.
+// one show: once shown it has Expired, and a fresh one must be requested (OnExpiring is not raised
+// for an ad that expired by being shown).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,11 +101,6 @@ namespace AdColony
             }
             Debug.Log("AdColony: showing interstitial ad of zone " + ad.ZoneId);
             ad.Expired = true;
-            EngineLoop.Post(() =>
-            {
-                if (OnExpiring != null)
-                    OnExpiring(ad);
-            });
         }
     }
 }
