@@ -1,6 +1,7 @@
 // The rules the table and the managers rest on, tested in this process without a scene.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using QuadeRex;
 using TorsaRo;
 using UnityEngine;
@@ -120,6 +121,27 @@ namespace Tests
             Assert.Equal("Bet " + GameConstants.SingleDeckMinBet.ToScoringFormatNoK() + " \nnow ", data.ReturnString(UnlockableData.string_type.fanfare, 0));
         }
 
+        class Reader : MonoBehaviour
+        {
+            public static ConfigManager Found;
+            void Awake() => Found = GenericSingleton<ConfigManager>.Instance;
+        }
+
+        [Fact]
+        public void ASingletonReadBeforeItsAwakeStaysTheOne()
+        {
+            typeof(GenericSingleton<ConfigManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            UnityEngine.SceneManagement.SceneManager.SetBuildList(("Scene", () =>
+            {
+                new GameObject("reader").AddComponent<Reader>();
+                new GameObject("config").AddComponent<ConfigManager>();
+            }));
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+            EngineLoop.Step();
+            Assert.NotNull(Reader.Found);
+            Assert.Same(Reader.Found, UnityEngine.Object.FindObjectOfType<ConfigManager>());
+        }
+
         [Fact]
         public void BalanceClampsAtZeroAndRollsOnlyGains()
         {
@@ -136,6 +158,15 @@ namespace Tests
                 Assert.Equal(0, BalanceManager.CurrentBalance);
                 Assert.Equal(new[] { 50 }, rolled);
                 Assert.Equal(new[] { 20, -500 }, snapped);
+
+                // A credit before the manager's Start adds to the saved balance.
+                typeof(BalanceManager).GetField("_balanceInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                BalanceManager.SetBalance(0);
+                PlayerPrefs.SetInt(BalanceManager.BALANCE_PREFS_KEY, 1000);
+                BalanceManager.ModifyBalance(50);
+                new GameObject("balance").AddComponent<BalanceManager>();
+                EngineLoop.Step();
+                Assert.Equal(1050, BalanceManager.CurrentBalance);
             }
             finally
             {

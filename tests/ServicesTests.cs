@@ -194,6 +194,32 @@ namespace Tests
         }
 
         [Fact]
+        public void BalanceRollsUpAGainOfLessThanAChipAFrame()
+        {
+            using var s = new Session(d => Prefs(d, "{\"AcceptedTerms\":1,\"FirstTimeUser\":0,\"TutorialPassed\":1,\"Balance\":100}"));
+            s.Command("wait 5");
+            EngineLoop.Call(() => BalanceManager.ModifyBalance(10));
+            Assert.Contains("Balance \"110\"", s.Command("wait 2", "screen"));
+        }
+
+        [Fact]
+        public void PanelsLetGoOfTheStaticEventsWhenDestroyed()
+        {
+            using var s = new Session(d => Prefs(d, "{\"AcceptedTerms\":1,\"FirstTimeUser\":0,\"TutorialPassed\":1,\"Balance\":100}"));
+            s.Command("wait 5");
+            var panels = new MonoBehaviour[] { UnityEngine.Object.FindObjectOfType<ProfileUI>(), UnityEngine.Object.FindObjectOfType<SocialProfilePictureWidget>(), UnityEngine.Object.FindObjectOfType<BustOutUI>() };
+            var clones = new List<object>();
+            EngineLoop.Call(() => clones.AddRange(panels.Select(p => UnityEngine.Object.Instantiate(p.gameObject).GetComponent(p.GetType()))));
+            Func<int> held = () => new Delegate[] { SocialProfileManager.LoginCallbackEvent, SocialProfileManager.DatabaseSyncCallbackEvent,
+                SocialProfileManager.loginCancelCallbackEvent, BustOutUI.ShowBustOutUIEvent }.Sum(e => e?.GetInvocationList().Count(h => clones.Contains(h.Target)) ?? 0);
+            s.Command("wait 0.1");
+            Assert.Equal(6, held());
+            EngineLoop.Call(() => clones.ForEach(c => UnityEngine.Object.Destroy(((Component)c).gameObject)));
+            s.Command("wait 0.1");
+            Assert.Equal(0, held());
+        }
+
+        [Fact]
         public void TournamentsReadTheEndedAndTheActiveOneAndLogItsTimeLeft()
         {
             DateTime end = DateTime.UtcNow.AddHours(50);

@@ -28,7 +28,9 @@ namespace QuadeRex
                 if (_currentBalance < 0)
                     _currentBalance = 0;
 
-                PlayerPrefsManager.SetInt(BALANCE_PREFS_KEY, _currentBalance);
+                // Saved once Start has read the saved balance, so an earlier credit can't replace it.
+                if (_balanceInitialized)
+                    PlayerPrefsManager.SetInt(BALANCE_PREFS_KEY, _currentBalance);
             }
         }
 
@@ -67,8 +69,8 @@ namespace QuadeRex
             // none, is added to anything already credited this session.
             if (!_balanceInitialized)
             {
-                SetBalance(PlayerPrefsManager.GetInt(BALANCE_PREFS_KEY, StartingBalance) + CurrentBalance);
                 _balanceInitialized = true;
+                SetBalance(PlayerPrefsManager.GetInt(BALANCE_PREFS_KEY, StartingBalance) + CurrentBalance);
             }
         }
 

@@ -140,8 +140,9 @@ public class BalanceWidget : MonoBehaviour
       // negative.
       while (modification > 0 ? DisplayedBalance < targetBalance : DisplayedBalance > targetBalance)
       {
-        // Roll the text up, so that we get the nice scrolling effect
-        DisplayedBalance += (int)RollUpSpeed;
+        // Roll the text up, so that we get the nice scrolling effect; a speed below one chip a
+        // frame still moves one.
+        DisplayedBalance += Mathf.CeilToInt(RollUpSpeed);
 
         // Update the text area
         UpdateBalance(DisplayedBalance);

@@ -36,11 +36,16 @@ namespace QuadeRex
         protected override void Awake()
         {
             base.Awake();
-            // A static event with +=, never removed, so each Awake adds another handler.
+            // A static event: the handler is removed again in OnDestroy.
             ShowBustOutUIEvent += ShowBustOut;
                 // Appends the amount to the text set in the editor, so running Awake again would
                 // append it twice.
                 TextChipAmt.text = TextChipAmt.text + GameConstants.BustOutFreeChips.ToScoringFormatNoK();
+        }
+
+        private void OnDestroy()
+        {
+            ShowBustOutUIEvent -= ShowBustOut;
         }
         #endregion
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Firebase.Extensions;
 using Firebase.Storage;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -53,12 +54,11 @@ public class ConfigManager : GenericSingleton<ConfigManager>
             return;
         }
         // The extension becomes the lowercased enum name, so "rules" with JSON fetches
-        // "rules.json"; NO appends ".no".
-        _storageRef = _storage.GetReference(name + "." + e.ToString().ToLower());
+        // "rules.json"; NO fetches the bare name.
+        _storageRef = _storage.GetReference(name + (e == EXTENSION.NO ? "" : "." + e.ToString().ToLower()));
 
-        // The continuation may run off the main thread, so callbacks should not touch Unity
-        // objects directly.
-        _storageRef.GetDownloadUrlAsync().ContinueWith((task) => {
+        // The continuation runs on the main thread, where the download coroutine can start.
+        _storageRef.GetDownloadUrlAsync().ContinueWithOnMainThread((task) => {
             if (task.Exception != null)
             {
                 Debug.Log(task.Exception);
@@ -72,7 +72,8 @@ public class ConfigManager : GenericSingleton<ConfigManager>
             else
             {
                 Debug.Log(task.Exception);
-                Debug.Log("error: " + task.Result);
+                Debug.Log("error: " + task.Status);
+                errorcallback?.Invoke();
             }
 
         });// end of ContinueWith()

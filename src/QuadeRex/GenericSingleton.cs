@@ -32,7 +32,8 @@ namespace QuadeRex
 
         public virtual void Awake()
         {
-            if (instance == null)
+            // The copy that Instance already found in the scene before its Awake is kept.
+            if (instance == null || instance == this)
             {
                 instance = this as T;
             }

@@ -43,11 +43,17 @@ namespace QuadeRex
 		{
 			base.Awake();
 
-			// Subscribed in Awake with no matching unsubscribe, so these handlers stay attached
-			// after the panel is destroyed.
+			// Subscribed in Awake and removed in OnDestroy.
 			SocialProfileManager.LoginCallbackEvent += RefreshOnlineUserData;
 			SocialProfileManager.DatabaseSyncCallbackEvent += RefreshLoggedUI;
 			SocialProfileManager.loginCancelCallbackEvent += RefreshUI;
+		}
+
+		private void OnDestroy()
+		{
+			SocialProfileManager.LoginCallbackEvent -= RefreshOnlineUserData;
+			SocialProfileManager.DatabaseSyncCallbackEvent -= RefreshLoggedUI;
+			SocialProfileManager.loginCancelCallbackEvent -= RefreshUI;
 		}
 
 		private void OnEnable()

@@ -75,14 +75,13 @@ public class ScalableLabel : MonoBehaviour
 
         // Applies the scale of the last threshold at or below the length: with thresholds {0, 6,
         // 10} and 8 characters, index 1 is used.
-        for (int i = 0; i < TextSizes.symbolLength.Length; i++)
+        // Text at least as long as the last threshold takes the last scale.
+        for (int i = 0; i <= TextSizes.symbolLength.Length; i++)
         {
-            if (TextSizes.symbolLength[i] > numOfStringCharacters)
+            if (i == TextSizes.symbolLength.Length || TextSizes.symbolLength[i] > numOfStringCharacters)
             {
                 if (isTextMeshPro)
                 {
-                    // The text is set only when some threshold exceeds the length, so longer text
-                    // leaves the label unchanged.
                     textMeshPro.SetText(text);
                     // A first threshold larger than the length gives index -1 and throws, so
                     // symbolLength[0] should be 0.

@@ -22,10 +22,15 @@ namespace QuadeRex
             // Refresh is delayed by one second, so the login state is read after startup rather
             // than on the first frame.
             Invoke("RefreshWidget", 1);
-            // These static events are never unsubscribed here, so they keep a reference to this
-            // widget after it is destroyed.
+            // These static events let go of this widget in OnDestroy.
             SocialProfileManager.LoginCallbackEvent += ShowWidget;
             SocialProfileManager.loginCancelCallbackEvent += RefreshWidget;
+        }
+
+        private void OnDestroy()
+        {
+            SocialProfileManager.LoginCallbackEvent -= ShowWidget;
+            SocialProfileManager.loginCancelCallbackEvent -= RefreshWidget;
         }
 
         private void RefreshWidgetForced()
