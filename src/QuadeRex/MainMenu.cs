@@ -230,6 +230,10 @@ namespace QuadeRex
 
 		protected void ShowHelpGesture()
 		{
+			// A refresh stops a sequence still running, with its tweens, before starting anew.
+			StopAllCoroutines();
+			DOTween.Kill(WelcomeGesture);
+			DOTween.Kill(WelcomeGesture.transform);
 			StartCoroutine(ShowHelpGestureSeq());
 		}
 

@@ -34,9 +34,8 @@ namespace QuadeRex
 			// overwrite the missing values
 			JsonUtility.FromJsonOverwrite(Json, this);
 
-			// Reads the first entry before validation runs, so a missing or empty list throws here
-			// rather than reporting a validation failure.
-			if (!MoreGamesList[0].IsFromResource)
+			// A missing or empty list is left for Validate to report.
+			if (MoreGamesList != null && MoreGamesList.Length > 0 && !MoreGamesList[0].IsFromResource)
 				Debug.LogError(JsonUtility.ToJson(MoreGamesList[0]));
 
 			// make sure json version and object version agree

@@ -110,6 +110,8 @@ namespace QuadeRex
 				// load one after another.
 				GameObject listButtonObj = Instantiate(ButtonGameRef, ScrollListContentRef.transform, true);
 				listButtonObj.name = "ButtonGame"+i.ToString();
+				// The URL is set before any icon loads, so a button pressed meanwhile opens its game.
+				listButtonObj.GetComponent<MoreGamesButton>().URL = myData.MoreGamesList[i].GameURL;
 			}
 
 			for (int i = 0; i < myData.MoreGamesList.Length; i++)
@@ -166,9 +168,6 @@ namespace QuadeRex
 
 				}
 
-                // The URL is assigned after the icon download, so pressing a button while its icon
-                // loads opens an empty URL.
-                buttonRef.URL = myData.MoreGamesList[i].GameURL;
 				www.Dispose();
 				www = null;
 			}

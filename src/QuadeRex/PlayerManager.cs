@@ -376,8 +376,8 @@ public class PlayerManager : GenericSingleton<PlayerManager>
         case PREFS_WINS_KEY:
           return TotalWins;
         case PREFS_FIRSTTIME:
-          // These read prefs rather than the fields; first-time defaults to 1 and is never
-          // written locally.
+          // These read prefs rather than the fields; first-time defaults to 1 until WelcomeUI
+          // writes it.
           return PlayerPrefsManager.GetInt(PlayerManager.PREFS_FIRSTTIME, 1);
         case PREFS_TUTPASS:
           return PlayerPrefsManager.GetInt(PlayerManager.PREFS_TUTPASS, 0);

@@ -44,6 +44,16 @@ namespace DG.Tweening
             return n;
         }
 
+        // Kills every running tween whose target is targetOrId; returns how many.
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            if (targetOrId == null) return 0;
+            int n = 0;
+            foreach (Tween t in tweens.ToArray())
+                if (t.alive && t.owner == null && ReferenceEquals(t.target, targetOrId)) { t.Kill(complete); n++; }
+            return n;
+        }
+
         // A tween of one value from its value at start to end (or start + end when relative).
         internal static Tweener Make<T>(object target, System.Func<T> get, System.Action<T> set, T end, float duration,
             System.Func<T, T, T> add, System.Func<T, T, float, T> lerp)
