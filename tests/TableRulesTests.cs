@@ -194,9 +194,8 @@ namespace Tests
             for (int t = 0; t < 12; t++)
             {
                 // An ace where the dealer's first card goes: the no-ace rule of Blackjack and
-                // HighHand swaps it for a later card, never for one moved to the seat. Blackjack's
-                // ace comes from there and its ten from the front, where the ace is put first; the
-                // 4-18 rule of DoubleDown and Pair turns the dealer's A+9 to A+7, past the 10 and 8.
+                // HighHand swaps it for a later card, never for one moved to the seat; the 4-18 rule
+                // of DoubleDown and Pair turns the dealer's A+9 to A+7, past the 10 and the 8.
                 Table.Arrange("KC", "5D", "AH", "9S", "10C", "8D", "7C");
                 var before = shoe.Select(c => c.ToString()).OrderBy(c => c).ToList();
                 EngineLoop.Call(() => UnityEngine.Object.FindObjectOfType<CardShoe>().PrepareCardsForDeal(BlackjackGameplay.Instance.seats));

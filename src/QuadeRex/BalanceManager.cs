@@ -6,7 +6,7 @@ namespace QuadeRex
 {
     /// <summary>
     /// Static balance kept in PlayerPrefs under "Balance"; every assignment clamps the value to
-    /// zero and saves it.
+    /// zero and, once Start has read the saved balance, saves it.
     /// </summary>
     public class BalanceManager : MonoBehaviour
     {
@@ -28,7 +28,6 @@ namespace QuadeRex
                 if (_currentBalance < 0)
                     _currentBalance = 0;
 
-                // Saved once Start has read the saved balance, so an earlier credit can't replace it.
                 if (_balanceInitialized)
                     PlayerPrefsManager.SetInt(BALANCE_PREFS_KEY, _currentBalance);
             }

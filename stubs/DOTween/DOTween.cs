@@ -45,12 +45,12 @@ namespace DG.Tweening
         }
 
         // Kills every running tween whose target is targetOrId; returns how many.
-        public static int Kill(object targetOrId, bool complete = false)
+        public static int Kill(object targetOrId)
         {
             if (targetOrId == null) return 0;
             int n = 0;
             foreach (Tween t in tweens.ToArray())
-                if (t.alive && t.owner == null && ReferenceEquals(t.target, targetOrId)) { t.Kill(complete); n++; }
+                if (t.alive && t.owner == null && ReferenceEquals(t.target, targetOrId)) { t.Kill(); n++; }
             return n;
         }
 
