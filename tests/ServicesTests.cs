@@ -114,7 +114,7 @@ namespace Tests
             Assert.Equal(2, pictures.Count);
             Assert.All(pictures, r => Assert.Equal(Jane, r.texture?.name));
             Assert.Contains("Log: Analytics: sign_up (sign_up_method=FB_HUD)", s.Logs);
-            Assert.Equal((3L, 1500L, 50000L), (Online("TotalWins"), Online("TotalWinnings"), Online("PlayerBalance")));
+            Assert.Equal((3L, 1500L, 50000L, 1L), (Online("TotalWins"), Online("TotalWinnings"), Online("PlayerBalance"), Online("TutorialPassed")));
 
             EngineLoop.Call(() => PlayerManager.Instance.TotalWins++);
             Assert.Equal(4L, Online("TotalWins"));
