@@ -208,13 +208,13 @@ namespace Tests
             using var s = new Session(d => Prefs(d, "{\"AcceptedTerms\":1,\"FirstTimeUser\":0,\"TutorialPassed\":1,\"Balance\":100}"));
             s.Command("wait 5");
             var panels = new MonoBehaviour[] { UnityEngine.Object.FindObjectOfType<ProfileUI>(), UnityEngine.Object.FindObjectOfType<SocialProfilePictureWidget>(), UnityEngine.Object.FindObjectOfType<BustOutUI>() };
-            var clones = new List<object>();
+            var clones = new List<Component>();
             EngineLoop.Call(() => clones.AddRange(panels.Select(p => UnityEngine.Object.Instantiate(p.gameObject).GetComponent(p.GetType()))));
             Func<int> held = () => new Delegate[] { SocialProfileManager.LoginCallbackEvent, SocialProfileManager.DatabaseSyncCallbackEvent,
-                SocialProfileManager.loginCancelCallbackEvent, BustOutUI.ShowBustOutUIEvent }.Sum(e => e?.GetInvocationList().Count(h => clones.Contains(h.Target)) ?? 0);
+                SocialProfileManager.loginCancelCallbackEvent, BustOutUI.ShowBustOutUIEvent }.Sum(e => e?.GetInvocationList().Count(h => clones.Contains(h.Target as Component)) ?? 0);
             s.Command("wait 0.1");
             Assert.Equal(6, held());
-            EngineLoop.Call(() => clones.ForEach(c => UnityEngine.Object.Destroy(((Component)c).gameObject)));
+            EngineLoop.Call(() => clones.ForEach(c => UnityEngine.Object.Destroy(c.gameObject)));
             s.Command("wait 0.1");
             Assert.Equal(0, held());
         }
